@@ -50,7 +50,7 @@ namespace ProjectExplore
             //color varbile intitialization
 
             //creates default gun, can me modifed in initialize method
-            currentGun = new Gun(this, null, Gun.BulletType.Enemy, 10, 1, 1, false, .1f, 1);
+            currentGun = new Gun(this, null, Gun.BulletType.Enemy, 10, 1, 1, false, .1f, 1, 0, false);
 
             initialPosition = position;
             body.CollisionNumber = 2; //enemy colision number

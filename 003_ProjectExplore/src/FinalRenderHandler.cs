@@ -37,7 +37,7 @@ namespace ProjectExplore
         public FinalRenderHandler(Game game)
             : base(game)
         {
-            target = new RenderTarget2D(game.GraphicsDevice, 1280, 720, 1, game.GraphicsDevice.DisplayMode.Format);
+            target = new RenderTarget2D(game.GraphicsDevice, 1280, 720, false, game.GraphicsDevice.DisplayMode.Format, DepthFormat.None);
             flashColor = Color.White;
             flashTimer = new Timer(1.0, 1, 1.0);
         }
@@ -77,10 +77,10 @@ namespace ProjectExplore
         public override void Draw(GameTime gameTime)
         {
             // Switches back to the back buffer before reading the target texture.
-            Game.GraphicsDevice.SetRenderTarget(0, null);
+            Game.GraphicsDevice.SetRenderTarget(null);
             Game.GraphicsDevice.Clear(Color.Black);
 
-            lastTexture = target.GetTexture();
+            lastTexture = target;
 
             spriteBatch.Begin();
 

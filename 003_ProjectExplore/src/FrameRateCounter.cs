@@ -30,9 +30,8 @@ namespace ProjectExplore
             content = new ContentManager(game.Services);
         }
 
-        protected override void LoadGraphicsContent(bool loadAllContent)
+        protected override void LoadContent()
         {
-            if (loadAllContent)
             {
                 // Instantiate the sprite batch.
                 spriteBatch = new SpriteBatch(GraphicsDevice);
@@ -42,9 +41,8 @@ namespace ProjectExplore
             }
         }
 
-        protected override void UnloadGraphicsContent(bool unloadAllContent)
+        protected override void UnloadContent()
         {
-            if (unloadAllContent)
                 content.Unload();
         }
 

@@ -219,8 +219,8 @@ namespace ProjectExplore
             /// Instantiate the sprite batch and render target.
             spriteBatch = new SpriteBatch(Game.GraphicsDevice);
             // This matches the 640x360 centre offset used in Draw.
-            gameScreen = new RenderTarget2D(GraphicsDevice, 1280, 720, 1,
-                SurfaceFormat.Color);
+            gameScreen = new RenderTarget2D(GraphicsDevice, 1280, 720, false,
+                SurfaceFormat.Color, DepthFormat.None);
 
             base.LoadContent();
         }
@@ -291,7 +291,7 @@ namespace ProjectExplore
             /// If the render target is not set...
             if (!FinalRenderHandler.renderSet)
                 /// Set render target in the Final Handler to the device.
-                Game.GraphicsDevice.SetRenderTarget(0, FinalRenderHandler.Target);
+                Game.GraphicsDevice.SetRenderTarget(FinalRenderHandler.Target);
 
             /// Clear everything.
             Game.GraphicsDevice.Clear(Color.Black);
@@ -305,7 +305,7 @@ namespace ProjectExplore
                 /// The rotation just creates a cool effect by rotating the screen.
                 /// Rotating does that, the scale is set by the scale in the camera and the last translation 
                 /// is the 1280x720 offset.
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.FrontToBack, SaveStateMode.None,
+                spriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend, null, null, null, null,
                     Matrix.CreateTranslation(new Vector3(
                     -(int)currentLevel.PlayerOne.Body.Position.X +
                     shakeJitter,

@@ -11,7 +11,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Module_Basic_Entities;
 using ProjectExplore;
-using Timer = Module_Basic_Entities.Basic_Entities.Timer;
+using Timer = ProjectExplore.Timer;
 
 
 //LEVEL FIVE IS OUTRO SCREEN
@@ -1035,9 +1035,9 @@ namespace ProjectExplore
         public override void Draw(GameTime gameTime)
         {
             // Draws into the shared final render target unless one is already set.
-            if (!FinalRenderHandler.renderSet) Game.GraphicsDevice.SetRenderTarget(0, FinalRenderHandler.Target);
+            if (!FinalRenderHandler.renderSet) Game.GraphicsDevice.SetRenderTarget(FinalRenderHandler.Target);
             // The menus are laid out at 427×240 and scaled ×3 to fill 1280×720.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.FrontToBack, SaveStateMode.None,
+            spriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend, null, null, null, null,
                           Matrix.CreateTranslation(new Vector3(0, 0, 0)) *
                           Matrix.CreateRotationZ(0f) *
                           Matrix.CreateScale(new Vector3(3f, 3f, 0f)));
@@ -1137,7 +1137,7 @@ namespace ProjectExplore
             spriteBatch = new SpriteBatch(Game.GraphicsDevice);
             spriteFont = Game.Content.Load<SpriteFont>("Fonts/NormalFont");
             bigSpriteFont = Game.Content.Load<SpriteFont>("Fonts/BigFont");
-            menuScreen = new RenderTarget2D(Game.GraphicsDevice, 1280, 720, 1, SurfaceFormat.Color);
+            menuScreen = new RenderTarget2D(Game.GraphicsDevice, 1280, 720, false, SurfaceFormat.Color, DepthFormat.None);
             base.LoadContent();
         }
 

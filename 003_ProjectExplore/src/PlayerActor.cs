@@ -158,7 +158,7 @@ namespace ProjectExplore
                     {
                         for (int j = 0; j < this.texture.Height; j++)
                         {
-                            currentTextureArray[i, j] = Color.TransparentWhite;
+                            currentTextureArray[i, j] = Color.Transparent;
                         }
                     }
                     // Writes the all-transparent mask back into the texture, so the ship is
@@ -265,7 +265,7 @@ namespace ProjectExplore
                 return;
             }
 
-            else if (currentLevel.CurrentGameState == Level.GameState.INTRO ||
+            else if (currentLevel.CurrentGameState == Level.GameState.FADEIN ||
                     this.currentLevel.CurrentGameState == Level.GameState.FADEOUT)
             {
                 return; // no weapon actions, no dying - but no input. 
@@ -973,7 +973,7 @@ namespace ProjectExplore
                 {
                     for (int j = 0; j < texture.Height; j++)
                     {
-                        currentTextureArray[i, j] = Color.TransparentWhite;
+                        currentTextureArray[i, j] = Color.Transparent;
                     }
                 }
             }

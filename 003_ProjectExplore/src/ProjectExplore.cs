@@ -63,6 +63,9 @@ namespace ProjectExplore
             audioHandler = new AudioHandler(this);
             Components.Add(audioHandler);
 
+            frameRateCounter = new FrameRateCounter(this);
+            Components.Add(frameRateCounter);
+
             base.Initialize();
         }
 

@@ -83,7 +83,7 @@ namespace Module_Basic_Entities {
 
             for (int y = y1; y < y2; y++) {
                 for (int x = x1; x < x2; x++) {
-                    spriteBatch.Draw(TileStripTexture, worldPosition + Tiles[y][x].Position, GetTileSourceRectangle(Tiles[y][x].Id), color, 0, new Vector2(Tiles[y][x].Width / 2, Tiles[y][x].Height / 2), 1, SpriteEffects.None, 0);
+                    spriteBatch.Draw(TileStripTexture, worldPosition + Tiles[x][y].Position, GetTileSourceRectangle(Tiles[x][y].Id), color, 0, new Vector2(Tiles[x][y].Width / 2, Tiles[x][y].Height / 2), 1, SpriteEffects.None, 0);
                 }
             }
         }
