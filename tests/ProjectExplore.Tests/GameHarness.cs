@@ -54,6 +54,59 @@ namespace ProjectExplore.Tests
             Step(2);
         }
 
+        /// <summary>Leaves any level, rebuilds the menus and stands on the main menu.</summary>
+        public void MainMenu()
+        {
+            if (!MenuHandler.GameHasBegun)
+            {
+                Step(50, 0.1);
+                Tap(Buttons.Start);
+            }
+            if (Game.menuHandler.gameInProgress && Level != null)
+                Game.levelHandler.ExitToMenu();
+            Game.menuHandler.gameInProgress = false;
+            Game.menuHandler.Enabled = Game.menuHandler.Visible = true;
+            Game.levelHandler.Enabled = Game.levelHandler.Visible = false;
+            Game.menuHandler.BuildMenu();
+            Step(2);
+        }
+
+        /// <summary>Moves down the open menu by the given count, then presses A.</summary>
+        public void Choose(int down)
+        {
+            for (int i = 0; i < down; i++)
+                Tap(Buttons.DPadDown);
+            Tap(Buttons.A);
+        }
+
+        /// <summary>The level being played, or null.</summary>
+        internal Level Level => Field<Level>(Game.levelHandler, "currentLevel");
+
+        /// <summary>The deepest open menu under the main menu.</summary>
+        public object OpenMenu
+        {
+            get
+            {
+                object menu = Field<object>(Game.menuHandler, "mainMenu");
+                while (Field<bool>(menu, "onLowerMenu"))
+                    menu = Field<object>(menu, "nextMenu");
+                return menu;
+            }
+        }
+
+        /// <summary>Reads a field the game keeps to itself; a static one when target is a type.</summary>
+        public static T Field<T>(object target, string name)
+        {
+            System.Type type = target as System.Type ?? target.GetType();
+            for (; type != null; type = type.BaseType)
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
+                if (field != null)
+                    return (T)field.GetValue(field.IsStatic ? null : target);
+            }
+            throw new MissingFieldException(name);
+        }
+
         public void Dispose()
         {
             Game.Dispose();
