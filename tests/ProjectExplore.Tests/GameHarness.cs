@@ -45,6 +45,21 @@ namespace ProjectExplore.Tests
             }
         }
 
+        VirtualGamePad padTwo;
+        /// <summary>A second pad, attached on first use.</summary>
+        public VirtualGamePad PadTwo
+        {
+            get
+            {
+                if (padTwo == null)
+                {
+                    padTwo = new VirtualGamePad();
+                    Step(2);
+                }
+                return padTwo;
+            }
+        }
+
         /// <summary>Presses a button for two frames and releases it for two.</summary>
         public void Tap(Buttons button, VirtualGamePad pad = null)
         {
@@ -79,6 +94,17 @@ namespace ProjectExplore.Tests
             Tap(Buttons.A);
         }
 
+        /// <summary>From the main menu, opens mission n's page and begins it, then plays past the fade in.</summary>
+        public void BeginMission(int mission)
+        {
+            // The mission list opens on Mission 1 once anything is complete, else on Intro.
+            int first = SaveHandler.GameSaveData.persistentUpgrades.levelsCompleteList.Count > 0 ? 1 : 0;
+            Choose(0);
+            Choose(mission - first);
+            Choose(0);
+            Step(70, 0.1);
+        }
+
         /// <summary>The level being played, or null.</summary>
         internal Level Level => Field<Level>(Game.levelHandler, "currentLevel");
 
@@ -109,6 +135,10 @@ namespace ProjectExplore.Tests
 
         public void Dispose()
         {
+            // Sounds still playing when the game goes keep OpenAL from shutting down.
+            AudioHandler.StopImmediately();
+            System.Threading.Thread.Sleep(700);
+            Step(2);
             Game.Dispose();
         }
     }
