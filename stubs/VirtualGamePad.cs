@@ -40,9 +40,14 @@ namespace Stubs
 
         public void Release(Buttons button) => SetButton(button, 0);
 
-        /// <summary>Sticks from -1 to 1 (up is -1 in SDL's Y), triggers from 0 to 1.</summary>
+        /// <summary>
+        /// Sticks from -1 to 1 (up is -1 in SDL's Y), triggers from 0 to 1. SDL reads a trigger
+        /// over the axis's full range, so 0 to 1 is spread from short.MinValue to short.MaxValue.
+        /// </summary>
         public void Move(Axis axis, float value) =>
-            SDL_JoystickSetVirtualAxis(joystick, (int)axis, (short)Math.Round(Math.Clamp(value, -1f, 1f) * short.MaxValue));
+            SDL_JoystickSetVirtualAxis(joystick, (int)axis, axis >= Axis.LeftTrigger
+                ? (short)Math.Round(short.MinValue + Math.Clamp(value, 0f, 1f) * ushort.MaxValue)
+                : (short)Math.Round(Math.Clamp(value, -1f, 1f) * short.MaxValue));
 
         void SetButton(Buttons button, byte value) =>
             SDL_JoystickSetVirtualButton(joystick, Array.IndexOf(ButtonOrder, button), value);

@@ -210,7 +210,7 @@ namespace ProjectExplore
             {
                 for (int i = 0; i < amount; ++i)
                 {
-                    Laser newLaser = new Laser(Vector2.Zero, currentLevel);
+                    Laser newLaser = new Laser(body.Position, currentLevel);
                     // Each laser box is placed at least 50 units clear of every player.
                     newLaser.Body.Position = FindSafeArea(newLaser.Body, 50);
                     spawnedObjects.Add(newLaser);

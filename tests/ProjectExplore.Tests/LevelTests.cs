@@ -86,14 +86,21 @@ namespace ProjectExplore.Tests
             Assert.Contains("Level0", SaveHandler.GameSaveData.persistentUpgrades.levelsCompleteList);
         }
 
-        /// <summary>Brings player one beside the boss, then lands a hit that leaves it no health.</summary>
-        void DefeatBoss()
+        /// <summary>Brings player one beside the boss until the fight is under way, then sets the boss's health.</summary>
+        void FightBoss(int health)
         {
             Level level = game.Level;
             level.PlayerOne.Body.Position = level.Boss.Body.Position + new Vector2(0, 48);
             game.Step(80, 0.1);
             Assert.True(level.FightingBoss);
-            typeof(EnemyActorBase).GetField("health", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(level.Boss, 1);
+            typeof(EnemyActorBase).GetField("health", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(level.Boss, health);
+        }
+
+        /// <summary>Brings player one beside the boss, then lands a hit that leaves it no health.</summary>
+        void DefeatBoss()
+        {
+            FightBoss(1);
+            Level level = game.Level;
             CollisionBody bullet = new CollisionBody(level.CollisionEngine, 6, 6, level.Boss.Body.Position) { IsBullet = true, Damage = int.MaxValue };
             typeof(EnemyActorBase).GetMethod("OnCollision", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(level.Boss, new object[] { level.Boss.Body, bullet });
@@ -141,6 +148,58 @@ namespace ProjectExplore.Tests
             Assert.Null(game.Level);
             Assert.False(game.Game.menuHandler.gameInProgress);
             Assert.Contains("Level5", SaveHandler.GameSaveData.persistentUpgrades.levelsCompleteList);
+        }
+
+        [Fact]
+        public void LaserBoxBringsPlayerOneBackIntoTheArena()
+        {
+            SaveHandler.GameSaveData.persistentUpgrades = new LevelUpgrades();
+            foreach (string name in new[] { "Level0", "Level1", "Level2" })
+                SaveHandler.GameSaveData.persistentUpgrades.AddLevelComplete(name);
+            game.MainMenu();
+            game.BeginMission(3);
+            Level level = game.Level;
+            FightBoss(85);
+            game.Step(1);
+
+            // Above the opening in the arena's top wall, then past the five second laser-box timer;
+            // steps that hang end the run instead of stalling it.
+            level.PlayerOne.Body.Position = new Vector2(12 * 16, 30 * 16);
+            using (new System.Threading.Timer(_ => Environment.FailFast("The laser-box steps hung."), null, 60000, -1))
+                game.Step(30, 0.2);
+            Rectangle arena = GameHarness.Field<Rectangle>(level.Boss, "safetyRectangle");
+            Assert.True(level.PlayerOne.Body.Rectangle.Intersects(arena));
+            Assert.Contains(GameHarness.Field<List<ObjectBase>>(level.Boss, "spawnedObjects"),
+                o => o is EnemyActor_BossLaser.LaserBox && arena.Contains(o.Body.Position));
+        }
+
+        [Fact]
+        public void RightTriggerFiresTheGunAtAGrunt()
+        {
+            SaveHandler.GameSaveData.persistentUpgrades = new LevelUpgrades();
+            SaveHandler.GameSaveData.persistentUpgrades.AddLevelComplete("Level0");
+            game.MainMenu();
+            game.BeginMission(1);
+            Level level = game.Level;
+            game.Pad.Move(Stubs.VirtualGamePad.Axis.LeftTrigger, 0);
+            game.Pad.Move(Stubs.VirtualGamePad.Axis.RightTrigger, 0);
+            game.Step(2);
+            GamePadState rest = GamePad.GetState(PlayerIndex.One);
+            Assert.Equal(new GamePadTriggers(0, 0), rest.Triggers);
+            Assert.False(rest.IsButtonDown(Buttons.RightTrigger) || rest.IsButtonDown(Buttons.LeftTrigger));
+
+            level.PlayerOne.Body.Position = new Vector2(8 * 16, 4 * 16);
+            game.Step(3);
+            Assert.True(level.CurrentUpgrades.gotSERGUN);
+            EnemyActorBase grunt = GameHarness.Field<List<EnemyActorBase>>(level, "enemyList").First(e => e is EnemyActor_Grunt);
+            level.PlayerOne.Body.Position = grunt.Body.Position - new Vector2(48, 0);
+            game.Pad.Move(Stubs.VirtualGamePad.Axis.RightX, 1);
+            game.Pad.Move(Stubs.VirtualGamePad.Axis.RightTrigger, 1);
+            game.Step(2);
+            game.Pad.Move(Stubs.VirtualGamePad.Axis.RightTrigger, 0);
+            game.Step(60);
+            game.Pad.Move(Stubs.VirtualGamePad.Axis.RightX, 0);
+            Assert.Equal(0, grunt.Health);
         }
 
         [Fact]
