@@ -104,6 +104,8 @@ namespace ProjectExplore
                             animationCounter = 0;
                         else
                         {
+                            // Stays on the last frame, which Hold keeps drawing.
+                            animationCounter--;
                             animationOver = true;
                             startAnimation = false;
                         }

@@ -93,6 +93,7 @@ namespace ProjectExplore
             if (music != null)
             {
                 music.Stop(AudioStopOptions.Immediate);
+                music.Dispose();
                 music = null;
             }
         }
@@ -154,6 +155,8 @@ namespace ProjectExplore
                     for (int i = 0; i < soundEffects.Count; i++)
                         if (soundEffects[i].Name == cue.Name)
                             play = false;
+                    // The cue is only read for its name, so it is disposed here.
+                    cue.Dispose();
                 }
                 catch (Exception)
                 {

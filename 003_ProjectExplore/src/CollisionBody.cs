@@ -27,12 +27,12 @@ namespace ProjectExplore
         public Vector2 Position
         {
             get { return position; }
-            // lastPosition takes the old position only when the new value differs from the current
-            // lastPosition. For example, starting at A, setting B gives last = A; setting A again
-            // skips the copy, so last stays A rather than becoming B.
+            // lastPosition takes the old position only when the new value differs from it. For
+            // example, starting at A, setting B gives last = A; setting B again skips the copy, so
+            // last stays A.
             set
             { 
-                if(lastPosition != value)
+                if(position != value)
                     lastPosition = position;
 
                 // Assigning here does not touch Rectangle, so collision tests use the old box
@@ -106,12 +106,11 @@ namespace ProjectExplore
                 /// Adding and removing it from the collision engine is simply for faster updates.
                 if (value)
                 {
-                    // Adding is skipped when there is no engine. Removal below calls the engine
-                    // directly.
+                    // Adding and removing are skipped when there is no engine.
                     if (engine != null)
                         engine.AddBody(this);
                 }
-                else
+                else if (engine != null)
                     engine.RemoveBody(this);
 
                 // The flag is stored after the engine call, so it reflects the requested state

@@ -104,7 +104,7 @@ namespace ProjectExplore
                     texture2.SetData<Color>(pixelList[i]);
                     textureList.Add(texture2);
                 }
-                vectorList.Add(new Vector2(body.Position.X + drawLength, body.Position.Y + drawHeight));
+                vectorList.Add(new Vector2(body.Position.X - texture.Width / 2 + drawLength, body.Position.Y - texture.Height / 2 + drawHeight));
                 // Each block picks one of eight directions with equal chance.
                 int randInt = random.Next(8);
                 if (randInt == 0)
@@ -129,13 +129,13 @@ namespace ProjectExplore
                 if (counter > 3)
                     counter = 0;
 
-                // Blocks start one unit apart from the body position and move to the next row
-                // after width + 1 steps, so the first frame is packed tighter than the sprite.
-                drawLength += 1;
-                if (drawLength > texture.Width)
+                // Blocks start where their pixels sit in the sprite drawn centred on the body,
+                // two pixels apart and column by column, in the order they were cut.
+                drawHeight += 2;
+                if (drawHeight + 1 >= texture.Height)
                 {
-                    drawHeight += 1;
-                    drawLength = 0;
+                    drawLength += 2;
+                    drawHeight = 0;
                 }
             }
 
@@ -161,9 +161,9 @@ namespace ProjectExplore
                 else if (directionList[i] == Direction.RIGHT)
                     vectorList[i] = new Vector2(vectorList[i].X + (random.Next(randomModifier) / speedModifier), vectorList[i].Y);
                 else if (directionList[i] == Direction.UPRIGHT)
-                    vectorList[i] = new Vector2(vectorList[i].X + (random.Next(randomModifier) / speedModifier), vectorList[i].Y + (random.Next(randomModifier) / speedModifier));
-                else if (directionList[i] == Direction.DOWNRIGHT)
                     vectorList[i] = new Vector2(vectorList[i].X + (random.Next(randomModifier) / speedModifier), vectorList[i].Y - (random.Next(randomModifier) / speedModifier));
+                else if (directionList[i] == Direction.DOWNRIGHT)
+                    vectorList[i] = new Vector2(vectorList[i].X + (random.Next(randomModifier) / speedModifier), vectorList[i].Y + (random.Next(randomModifier) / speedModifier));
                 else if (directionList[i] == Direction.UPLEFT)
                     vectorList[i] = new Vector2(vectorList[i].X - (random.Next(randomModifier) / speedModifier), vectorList[i].Y - (random.Next(randomModifier) / speedModifier));
                 else if (directionList[i] == Direction.DOWNLEFT)

@@ -393,7 +393,7 @@ namespace ProjectExplore
             #region Shoot at player one
 
             Vector2 directionVector = new Vector2(myPos.X - playerOnePosition.X, myPos.Y - playerOnePosition.Y);
-            directionVector.Normalize(); //normalizes direction vector to get direction
+            if (directionVector != Vector2.Zero) directionVector.Normalize(); //normalizes direction vector to get direction
 
             //creates a vector pointing towards the player
             float shootingAngle = (float)(Math.Atan2((double)directionVector.X, (double)directionVector.Y));
@@ -411,7 +411,7 @@ namespace ProjectExplore
                 #region Shoot at player two
 
                 directionVector = new Vector2(myPos.X - playerOnePosition.X, myPos.Y - playerOnePosition.Y);
-                directionVector.Normalize(); //normalizes direction vector to get direction
+                if (directionVector != Vector2.Zero) directionVector.Normalize(); //normalizes direction vector to get direction
 
                 //creates a vector pointing towards the player
                 shootingAngle = (float)(Math.Atan2((double)directionVector.X, (double)directionVector.Y));
@@ -496,9 +496,9 @@ namespace ProjectExplore
             Vector2 myPos = body.Position;
 
             // The vector points from the player to the enemy, so it is negated to move towards the
-            // player; the unnormalized vector is zero when both are at one spot.
+            // player; it stays zero when both are at one spot.
             Vector2 dif = new Vector2(myPos.X - playerPos.X, myPos.Y - playerPos.Y);
-            dif.Normalize(); //normalizes direction vector to get direction
+            if (dif != Vector2.Zero) dif.Normalize(); //normalizes direction vector to get direction
             if (moveBody) body.Position += -dif * speed; //moves body the direction * speed
             return dif;
         }
@@ -510,7 +510,7 @@ namespace ProjectExplore
             Vector2 myPos = body.Position;
 
             Vector2 directionVector = new Vector2(myPos.X - areaVector.X, myPos.Y - areaVector.Y);
-            directionVector.Normalize(); //normalizes direction vector to get direction
+            if (directionVector != Vector2.Zero) directionVector.Normalize(); //normalizes direction vector to get direction
 
             if (moveBody) body.Position += -directionVector * speed; //moves body the direction * speed
             return directionVector;
@@ -554,7 +554,7 @@ namespace ProjectExplore
             Vector2 myPos = body.Position;
 
             Vector2 dif = new Vector2(myPos.X - playerPos.X, myPos.Y - playerPos.Y);
-            dif.Normalize(); //normalizes direction vector to get direction
+            if (dif != Vector2.Zero) dif.Normalize(); //normalizes direction vector to get direction
             // Moves one pixel per call towards the centre.
             body.Position += -dif; //moves body the direction * speed
         }

@@ -763,6 +763,7 @@ namespace ProjectExplore
                 {
                     bulletList[i].Body.Dispose();
                     bulletList.RemoveAt(i);
+                    i--;
                 }
             }
         }
@@ -892,9 +893,10 @@ namespace ProjectExplore
                     body.FlipBody();
                     body.Rotation = MathHelper.ToRadians(90);
                 }
-                // Snaps to the wall tile's row, half a tile plus half the body width off the
-                // tile's centre, so the body sits flush against that wall.
-                snapPos = new Vector2((TileGrid[x - left, y].Body.Position.X + 8 + body.Width / 2), TileGrid[x - left, y].Body.Position.Y);
+                // Snaps to the wall cell's row, half a tile plus half the body width off the
+                // cell's centre, so the body sits flush against that wall. The cell's own
+                // position is used, since a wall cleared with 9999 has no tile.
+                snapPos = new Vector2(((x - left) * 16 + 8 + body.Width / 2), y * 16);
             }
             else if (right < left && right < down && right < up)
             {
@@ -904,7 +906,7 @@ namespace ProjectExplore
                     body.FlipBody();
                     body.Rotation = MathHelper.ToRadians(270);
                 }
-                snapPos = new Vector2((TileGrid[x + right, y].Body.Position.X - 8 - body.Width / 2), TileGrid[x + right, y].Body.Position.Y);
+                snapPos = new Vector2(((x + right) * 16 - 8 - body.Width / 2), y * 16);
             }
             else if (up < down && up < left && up < right || up == right && up < down || up == left && up < down)
             {
@@ -913,12 +915,12 @@ namespace ProjectExplore
                 {
                     body.Rotation = MathHelper.ToRadians(180);
                 }
-                snapPos = new Vector2(TileGrid[x, y - up].Body.Position.X, (TileGrid[x, y - up].Body.Position.Y + 8 + body.Height / 2));
+                snapPos = new Vector2(x * 16, ((y - up) * 16 + 8 + body.Height / 2));
             }
             else if (down < up && down < left && down < right || down == right && down < up || down == left && down < up)
             {
                 direction = Direction.DOWN;
-                snapPos = new Vector2(TileGrid[x, y + down].Body.Position.X, (TileGrid[x, y + down].Body.Position.Y - 8 - body.Height / 2));
+                snapPos = new Vector2(x * 16, ((y + down) * 16 - 8 - body.Height / 2));
             }
 
             // If no case matched, the snap position is still zero and the body would be moved to

@@ -309,8 +309,9 @@ namespace ProjectExplore
                     }
                 }
 
-                // These coordinates are given in 1280×720 terms, but the batch scales them by 3.
-                spriteBatch.DrawString(spriteFont, "Left / Right on Left Stick / Dpad - Turn Page", new Vector2(600, 720 - 66), Color.Black);
+                // The place and size are given in 1280×720 terms, so both are divided by the
+                // batch's scale of 3.
+                spriteBatch.DrawString(spriteFont, "Left / Right on Left Stick / Dpad - Turn Page", new Vector2(600, 720 - 66) / 3, Color.Black, 0f, Vector2.Zero, 1f / 3, SpriteEffects.None, 1f);
             }
             public override void Input(GamePadState gamePadState, GamePadState oldGamePadState)
             {

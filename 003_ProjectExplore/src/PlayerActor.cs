@@ -136,8 +136,7 @@ namespace ProjectExplore
             {
                 playerNumber = 1;
                 this.texture = this.currentLevel.ContentManager.Load<Texture2D>("Images/actors/player");
-                // Level0 and Level5 skip the phase-in effect. There textureArray and
-                // currentTextureArray stay null and the sprite is drawn as loaded.
+                // Level0 and Level5 skip the phase-in effect, and the sprite is drawn as loaded.
                 if (currentLevel.LevelName != "Level0" && currentLevel.LevelName != "Level5")
                 {
                     // Texture data is row-major, so pixel (x, y) sits at index x + y * width. For
@@ -173,6 +172,17 @@ namespace ProjectExplore
                     }
                     texture.SetData(originalTextureColorArray);
                     
+                }
+                else
+                {
+                    // Both arrays hold the sprite as loaded, so a fade-out has pixels to hide.
+                    Color[] loadedTextureColorArray = new Color[texture.Width * texture.Height];
+                    texture.GetData<Color>(loadedTextureColorArray);
+                    textureArray = new Color[texture.Width, texture.Height];
+                    currentTextureArray = new Color[texture.Width, texture.Height];
+                    for (int i = 0; i < texture.Width; i++)
+                        for (int j = 0; j < texture.Height; j++)
+                            textureArray[i, j] = currentTextureArray[i, j] = loadedTextureColorArray[i + j * texture.Width];
                 }
                 RestoreStuff();
                 this.canShield = true;

@@ -93,7 +93,7 @@ namespace ProjectExplore
             ticksReached = 0;
 
             if (tickLength != 0)
-                prolongTickTimer = new Timer();
+                prolongTickTimer = new Timer(tickLength);
         }
 
         public bool UpdateTimerAndCheck(GameTime gameTime)

@@ -200,6 +200,14 @@ namespace ProjectExplore.Tests
             game.Step(60);
             game.Pad.Move(Stubs.VirtualGamePad.Axis.RightX, 0);
             Assert.Equal(0, grunt.Health);
+
+            // A grunt that reaches player one's own spot stays beside it.
+            grunt = GameHarness.Field<List<EnemyActorBase>>(level, "enemyList").Last(e => e is EnemyActor_Grunt);
+            level.PlayerOne.Body.Position = grunt.Body.Position - new Vector2(100, 0);
+            game.Step(60, 0.1);
+            grunt.Body.Position = level.PlayerOne.Body.Position;
+            game.Step(1);
+            Assert.InRange(Vector2.Distance(grunt.Body.Position, level.PlayerOne.Body.Position), 0, 32);
         }
 
         [Fact]

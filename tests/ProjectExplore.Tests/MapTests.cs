@@ -128,7 +128,7 @@ namespace ProjectExplore.Tests
         [Fact]
         public void SpriteBatchDrawsAMapAndTheMapsItHolds()
         {
-            // Adding a map initialises it, which empties it, so it is filled after it is added.
+            // Adding a map initialises it, so the nested map can take its layer after it is added.
             Map2D inner = new Map2D();
             Map2D map = new Map2D();
             map.Init();
@@ -151,10 +151,11 @@ namespace ProjectExplore.Tests
             Map2D inner = new Map2D();
             Map2D map = new Map2D();
             map.Init();
-            map.Add(first);
-            map.Add(inner);
+            inner.Init();
             inner.Add(second);
             inner.Add(third);
+            map.Add(first);
+            map.Add(inner);
 
             Assert.Equal(3, map.NumChildLayers);
             Assert.Same(first, map.GetLayerAt(0));

@@ -63,13 +63,15 @@ namespace ProjectExplore.Tests
         [Fact]
         public void TimerTickStaysRaisedForItsLength()
         {
-            Timer timer = new Timer(10) { TickLength = 0.5 };
-            timer.UpdateTimerAndCheck(Elapsed(0.1));
-            Assert.True(timer.TickReached());
-            Assert.True(timer.TickReached());
-            timer.UpdateTimerAndCheck(Elapsed(0.6));
-            Assert.True(timer.TickReached());
-            Assert.False(timer.TickReached());
+            foreach (Timer timer in new[] { new Timer(10) { TickLength = 0.5 }, new Timer(10, 1, 0.5) })
+            {
+                timer.UpdateTimerAndCheck(Elapsed(0.1));
+                Assert.True(timer.TickReached());
+                Assert.True(timer.TickReached());
+                timer.UpdateTimerAndCheck(Elapsed(0.6));
+                Assert.True(timer.TickReached());
+                Assert.False(timer.TickReached());
+            }
         }
     }
 }

@@ -13,10 +13,9 @@ namespace Module_Basic_Entities {
         }
 
         public override void Init() {
-            // Init empties the list, so calling it again drops every child added before.
-            if (_children == null) _children = new List<IComponent>(); else _children.Clear();
+            // The list is made once, so a map that is added after it was filled keeps its children.
+            if (_children == null) _children = new List<IComponent>();
 
-            // Never runs: the list was just created or cleared.
             foreach (MapComponent child in _children) {
                 child.Init();
             }
@@ -41,8 +40,7 @@ namespace Module_Basic_Entities {
                             curIndex++;
                         }
                     } else {
-                        // Any non-layer child is cast to Map; only that map's direct layers are
-                        // searched, not deeper maps.
+                        // Any non-layer child is cast to Map, and its own maps are searched too.
                         result = GetLayerAt((Map)child, index, ref curIndex);
 
                         if (result != null) {
@@ -66,6 +64,12 @@ namespace Module_Basic_Entities {
                     // matches.
                     if ((curIndex - 1) == index) {
                         result = (Layer)child;
+                        break;
+                    }
+                } else {
+                    result = GetLayerAt((Map)child, index, ref curIndex);
+
+                    if (result != null) {
                         break;
                     }
                 }
