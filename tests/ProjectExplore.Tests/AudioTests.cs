@@ -60,10 +60,10 @@ namespace ProjectExplore.Tests
         public void EveryCueTheGameNamesIsInTheSoundBank()
         {
             SoundBank bank = GameHarness.Field<SoundBank>(typeof(AudioHandler), "soundBank");
-            foreach (string line in System.IO.File.ReadAllLines("../../../../../003_ProjectExplore/Content/Audio/cues.txt"))
+            foreach (string line in System.IO.File.ReadAllLines("../../../../../ProjectExplore/Content/Audio/cues.txt"))
                 if (!line.StartsWith("//"))
                     bank.GetCue(line.Split(' ')[0]).Dispose();
-            foreach (string file in System.IO.Directory.GetFiles("../../../../../003_ProjectExplore/src", "*.cs"))
+            foreach (string file in System.IO.Directory.GetFiles("../../../../../ProjectExplore/src", "*.cs"))
                 foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(System.IO.File.ReadAllText(file), "PlaySoundEffect\\(\"([a-z]+)\""))
                     bank.GetCue(m.Groups[1].Value).Dispose();
         }

@@ -24,7 +24,7 @@ namespace ProjectExplore.Tests
             SaveHandler.GameSaveData = new SaveHandler.saveData();
         }
 
-        static readonly string Maps = "../../../../../003_ProjectExplore/Content/Maps/";
+        static readonly string Maps = "../../../../../ProjectExplore/Content/Maps/";
 
         /// <summary>The classes Level.CreateData builds for each layer two code.</summary>
         static readonly Dictionary<int, string> Classes = new Dictionary<int, string>
