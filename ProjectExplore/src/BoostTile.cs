@@ -15,9 +15,9 @@ namespace ProjectExplore
             this.direction = direction;
             // Boost tiles ignore numbers 3 and 8, so adjacent boost tiles never collide with each
             // other.
-            body.CollisionNumber = 8;
-            body.NoCollisionWith.Add(3);
-            body.NoCollisionWith.Add(8);
+            body.CollisionNumber = (int)CollisionNumbers.Object;
+            body.NoCollisionWith.Add((int)CollisionNumbers.Bullet);
+            body.NoCollisionWith.Add((int)CollisionNumbers.Object);
             body.OnCollision += OnCollision;
             body.CollideWithThisOnce = true;
             body.Tag = "BoostTile";

@@ -60,9 +60,9 @@ namespace ProjectExplore
             body = new CollisionBody(currentLevel.CollisionEngine, 6, 6, position);
             body.InSimulation = true;
             body.IsBullet = true;
-            body.CollisionNumber = 3;
+            body.CollisionNumber = (int)CollisionNumbers.Bullet;
             // Bullets (number 3) ignore each other.
-            body.NoCollisionWith.Add(3);
+            body.NoCollisionWith.Add((int)CollisionNumbers.Bullet);
             body.OnCollision += OnCollision;
 
             /// If the gun is a player gun, it shouldn't collide with the player at all.
@@ -71,9 +71,9 @@ namespace ProjectExplore
             {
                 // Player bullets skip the player (1) and the player shield (6), so they can leave
                 // the shield.
-                body.NoCollisionWith.Add(1);
+                body.NoCollisionWith.Add((int)CollisionNumbers.Player);
                 body.Tag = "PlayerBullet";
-                body.NoCollisionWith.Add(6);
+                body.NoCollisionWith.Add((int)CollisionNumbers.PlayerShield);
             }
 
             /// If the gun is an enemy gun, it only collides with moving and static objects.
@@ -81,8 +81,8 @@ namespace ProjectExplore
             {
                 // Enemy bullets skip enemies (2) and enemy shields (5), so enemies can shoot out
                 // of their own shield.
-                body.NoCollisionWith.Add(2);
-                body.NoCollisionWith.Add(5);
+                body.NoCollisionWith.Add((int)CollisionNumbers.Enemy);
+                body.NoCollisionWith.Add((int)CollisionNumbers.Shield);
             }
 
             /// Play the player or enemy sound effects for being shot.

@@ -26,7 +26,7 @@ namespace ProjectExplore
         public bool OnCollision(CollisionBody body1, CollisionBody body2)
         {
             // If the player is picking it up
-            if (body2.CollisionNumber == 1)
+            if (body2.CollisionNumber == (int)CollisionNumbers.Player)
             {
                 // The sound plays only while no dialog text is showing, so standing on the
                 // checkpoint does not replay it on every frame of contact.

@@ -18,13 +18,13 @@ namespace ProjectExplore
             texture = currentLevel.ContentManager.Load<Texture2D>("Images/objects/deconwall");
             body.OnCollision += new CollisionBody.CollisionHandler(OnCollision);
             // Passes through bodies numbered 3; 1 is the player number tested below.
-            body.NoCollisionWith.Add(3);
+            body.NoCollisionWith.Add((int)CollisionNumbers.Bullet);
             currentLevel.FindNearestTile(body, true, false);
         }
 
         private Boolean OnCollision(CollisionBody body1, CollisionBody body2)
         {
-            if (body2.CollisionNumber == 1)
+            if (body2.CollisionNumber == (int)CollisionNumbers.Player)
             {
                 if (!currentLevel.PlayerOne.Decontained)
                 {

@@ -31,9 +31,9 @@ namespace ProjectExplore
         public ElectricPC(Vector2 position, Level level)
             : base(position, level, 16, 16)
         {
-            // Collision number 9 marks it as an enemy, so bodies that ignore 9, like the boss and
-            // its lasers, pass through it.
-            body.CollisionNumber = 9; // Enemy class, just to make things more interesting
+            // It takes the tile number, so bodies that ignore tiles, like the laser boss and its
+            // lasers, pass through it.
+            body.CollisionNumber = (int)CollisionNumbers.Tile;
             animation = new Animation(currentLevel.ContentManager.Load<Texture2D>("Images/objects/pc_onanimation"), body, true, true, 0.1f);
             body.IsStatic = true;
             body.Tag = "ElectricPC";

@@ -13,10 +13,10 @@ namespace ProjectExplore
         {
             animation = new Animation(currentLevel.ContentManager.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("Images/objects/electricanimation"), body, true, true, 0.01f);
             body.IsStatic = true;
-            body.CollisionNumber = 4;
+            body.CollisionNumber = (int)CollisionNumbers.NegativeTile;
             // Electricity bodies share number 4 and ignore each other, so touching hazards do not
             // collide.
-            body.NoCollisionWith.Add(4);
+            body.NoCollisionWith.Add((int)CollisionNumbers.NegativeTile);
             body.Tag = "Electricity";
         }
     }

@@ -53,7 +53,7 @@ namespace ProjectExplore
             currentGun = new Gun(this, null, Gun.BulletType.Enemy, 10, 1, 1, false, .1f, 1, 0, false);
 
             initialPosition = position;
-            body.CollisionNumber = 2; //enemy colision number
+            body.CollisionNumber = (int)CollisionNumbers.Enemy; //enemy colision number
 
             body.OnCollision += new CollisionBody.CollisionHandler(OnCollision); //collision method
 
@@ -547,9 +547,9 @@ namespace ProjectExplore
         /// </summary>
         protected void MoveToCenter()
         {
-            // Camera position plus half of 426 by 240 is the centre of the view, e.g. (213, 120)
-            // from the camera's corner.
-            Vector2 playerPos = new Vector2(currentLevel.CameraPosition.X + (426 / 2), currentLevel.CameraPosition.Y + (240 / 2));
+            // Camera position plus half of the screen size is the centre of the view, e.g.
+            // (213, 120) from the camera's corner.
+            Vector2 playerPos = new Vector2(currentLevel.CameraPosition.X + Level.Width / 2, currentLevel.CameraPosition.Y + Level.Height / 2);
 
             Vector2 myPos = body.Position;
 

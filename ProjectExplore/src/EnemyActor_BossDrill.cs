@@ -203,7 +203,7 @@ namespace ProjectExplore
                 body.IsStatic = false;
                 body.NoCollisionWith.Add((int)CollisionNumbers.Enemy);
                 body.NoCollisionWith.Add((int)CollisionNumbers.Tile);
-                body.CollisionNumber = 2;
+                body.CollisionNumber = (int)CollisionNumbers.Enemy;
                 body.Unmoveable = true;
                 body.DoesNotMoveOtherBody = true;
 

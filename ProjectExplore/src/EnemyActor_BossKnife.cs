@@ -145,8 +145,8 @@ namespace ProjectExplore
                 ignoreCamera = true;
                 body.InSimulation = true;
                 body.IsStatic = false;
-                body.NoCollisionWith.Add(2);
-                body.CollisionNumber = 3;
+                body.NoCollisionWith.Add((int)CollisionNumbers.Enemy);
+                body.CollisionNumber = (int)CollisionNumbers.Bullet;
                 body.IsBullet = true;
                 this.direction = direction;
                 texture = currentLevel.ContentManager.Load<Texture2D>("Images/objects/knife");
@@ -189,7 +189,7 @@ namespace ProjectExplore
 
             public bool OnCollision(CollisionBody body1, CollisionBody body2)
             {
-                if (body2.CollisionNumber == 1)
+                if (body2.CollisionNumber == (int)CollisionNumbers.Player)
                     complete = true;
                 // Returns false so the knife never pushes anything. Touching a player only
                 // completes the knife.

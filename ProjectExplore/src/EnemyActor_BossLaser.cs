@@ -44,7 +44,7 @@ namespace ProjectExplore
             // Basic settings
             body.DoesNotMoveOtherBody = true;
             mirrorDash = true;
-            body.NoCollisionWith.Add(9);
+            body.NoCollisionWith.Add((int)CollisionNumbers.Tile);
             // Unmoveable plus DoesNotMoveOtherBody keeps collisions from pushing the boss or the
             // player around.
             body.Unmoveable = true;
@@ -250,7 +250,7 @@ namespace ProjectExplore
                 body.Unmoveable = true;
                 // Collision number 2 matches the number the lasers ignore, so the box and its
                 // lasers do not collide.
-                body.CollisionNumber = 2;
+                body.CollisionNumber = (int)CollisionNumbers.Enemy;
                 body.Unmoveable = true;
                 ignoreCamera = true;
 
@@ -388,11 +388,11 @@ namespace ProjectExplore
                     body.DoesNotMoveOtherBody = true;
                     body.InSimulation = true;
                     body.IsStatic = true;
-                    // Ignores its own box and the number 9 bodies, which include the boss and
-                    // electric PCs.
-                    body.NoCollisionWith.Add(2);
-                    body.NoCollisionWith.Add(9);
-                    body.CollisionNumber = 2;
+                    // Ignores enemies, its own box and the boss among them, and the tile-numbered
+                    // bodies, which include electric PCs.
+                    body.NoCollisionWith.Add((int)CollisionNumbers.Enemy);
+                    body.NoCollisionWith.Add((int)CollisionNumbers.Tile);
+                    body.CollisionNumber = (int)CollisionNumbers.Enemy;
                     body.Unmoveable = true;
                     ignoreCamera = true;
 

@@ -83,7 +83,7 @@ namespace ProjectExplore
         {
             // Only bodies with collision number 1 trigger it; other collisions pass through and
             // still return true.
-            if(body2.CollisionNumber==1)
+            if(body2.CollisionNumber==(int)CollisionNumbers.Player)
                 Retaliate();
             return true;
         }

@@ -37,7 +37,7 @@ namespace ProjectExplore
         public FinalRenderHandler(Game game)
             : base(game)
         {
-            target = new RenderTarget2D(game.GraphicsDevice, 1280, 720, false, game.GraphicsDevice.DisplayMode.Format, DepthFormat.None);
+            target = new RenderTarget2D(game.GraphicsDevice, ProjectExplore.ScreenWidth, ProjectExplore.ScreenHeight, false, game.GraphicsDevice.DisplayMode.Format, DepthFormat.None);
             flashColor = Color.White;
             flashTimer = new Timer(1.0, 1, 1.0);
         }

@@ -219,7 +219,7 @@ namespace ProjectExplore
             /// Instantiate the sprite batch and render target.
             spriteBatch = new SpriteBatch(Game.GraphicsDevice);
             // This matches the 640x360 centre offset used in Draw.
-            gameScreen = new RenderTarget2D(GraphicsDevice, 1280, 720, false,
+            gameScreen = new RenderTarget2D(GraphicsDevice, ProjectExplore.ScreenWidth, ProjectExplore.ScreenHeight, false,
                 SurfaceFormat.Color, DepthFormat.None);
 
             base.LoadContent();

@@ -285,7 +285,7 @@ namespace ProjectExplore
                 // once overlap.
                 if (popup)
                     if (image != null)
-                        spriteBatch.Draw(image, new Vector2(1280 - (image.Width * 3), 0), null, Color.White, 0, Vector2.Zero, 3, SpriteEffects.None, 1);
+                        spriteBatch.Draw(image, new Vector2(ProjectExplore.ScreenWidth - (image.Width * 3), 0), null, Color.White, 0, Vector2.Zero, 3, SpriteEffects.None, 1);
             }
         }
     }

@@ -116,9 +116,9 @@ namespace ProjectExplore
                     if (!dontDrawTextBG)
                     {
                         Texture2D bg = handler.ContentManager.Load<Texture2D>("Images/menus/menu_namebg");
-                        spriteBatch.Draw(bg, new Vector2(BacktextRectangle.Right + (427 - BacktextRectangle.Right) / 2, BacktextRectangle.Top + bg.Height / 2), null, Color.White, 0f, new Vector2(bg.Width / 2, bg.Height / 2), 1f, SpriteEffects.None, .5f);
+                        spriteBatch.Draw(bg, new Vector2(BacktextRectangle.Right + (ScreenRectangle.Width - BacktextRectangle.Right) / 2, BacktextRectangle.Top + bg.Height / 2), null, Color.White, 0f, new Vector2(bg.Width / 2, bg.Height / 2), 1f, SpriteEffects.None, .5f);
                         Vector2 textSize = spriteFont.MeasureString("Null\nDivide");
-                        spriteBatch.DrawString(spriteFont, "Null\nDivide", new Vector2(BacktextRectangle.Right + (427 - BacktextRectangle.Right) / 2, BacktextRectangle.Top + bg.Height / 2), Color.White, 0f, new Vector2(textSize.X / 2, textSize.Y / 2), 1f, SpriteEffects.None, 1f);
+                        spriteBatch.DrawString(spriteFont, "Null\nDivide", new Vector2(BacktextRectangle.Right + (ScreenRectangle.Width - BacktextRectangle.Right) / 2, BacktextRectangle.Top + bg.Height / 2), Color.White, 0f, new Vector2(textSize.X / 2, textSize.Y / 2), 1f, SpriteEffects.None, 1f);
                         Texture2D bg2 = handler.ContentManager.Load<Texture2D>("Images/menus/menu_textbg");
                         spriteBatch.Draw(bg2, new Vector2(ScreenRectangle.Center.X, ScreenRectangle.Center.Y), null, Color.White, 0f, new Vector2(bg2.Width / 2, bg2.Height / 2), 1f, SpriteEffects.None, .5f);
                     }
@@ -292,7 +292,7 @@ namespace ProjectExplore
                 Vector2 textMeasure = spriteFont.MeasureString("Left:\nPrevious Medal\nRight:\nNext Medal");
                 DrawStringHelper("Left:\nPrevious Medal\nRight:\nNext Medal", spriteBatch, spriteFont, new Vector2(BacktextRectangle.Right + textMeasure.X / 2 + 5, BacktextRectangle.Bottom - textMeasure.Y + 5), true);
                 textMeasure = spriteFont.MeasureString("Back");
-                spriteBatch.DrawString(spriteFont, "Back", new Vector2(213, 200.5f), Color.Yellow, 0f, textMeasure / 2, 1, SpriteEffects.None, 1f);
+                spriteBatch.DrawString(spriteFont, "Back", new Vector2(ScreenRectangle.Center.X, 200.5f), Color.Yellow, 0f, textMeasure / 2, 1, SpriteEffects.None, 1f);
 
                 // Only the medal at index page is drawn, with its name, description, lock state
                 // and image placed one below the other.
@@ -311,7 +311,7 @@ namespace ProjectExplore
 
                 // The place and size are given in 1280×720 terms, so both are divided by the
                 // batch's scale of 3.
-                spriteBatch.DrawString(spriteFont, "Left / Right on Left Stick / Dpad - Turn Page", new Vector2(600, 720 - 66) / 3, Color.Black, 0f, Vector2.Zero, 1f / 3, SpriteEffects.None, 1f);
+                spriteBatch.DrawString(spriteFont, "Left / Right on Left Stick / Dpad - Turn Page", new Vector2(600, ProjectExplore.ScreenHeight - 66) / 3, Color.Black, 0f, Vector2.Zero, 1f / 3, SpriteEffects.None, 1f);
             }
             public override void Input(GamePadState gamePadState, GamePadState oldGamePadState)
             {
@@ -349,7 +349,7 @@ namespace ProjectExplore
             protected override void DrawHelper(SpriteBatch spriteBatch, SpriteFont spriteFont)
             {
                 Vector2 textMeasure = spriteFont.MeasureString("Back");
-                spriteBatch.DrawString(spriteFont, "Back", new Vector2(213, 200.5f), Color.Yellow, 0f, textMeasure / 2, 1, SpriteEffects.None, 1f);
+                spriteBatch.DrawString(spriteFont, "Back", new Vector2(ScreenRectangle.Center.X, 200.5f), Color.Yellow, 0f, textMeasure / 2, 1, SpriteEffects.None, 1f);
                 List<string> textList = new List<string>();
                 textList.Add("Credits\nEverything:\nJordan Fielder");
                 textList.Add("\nQA: Ana, Ben,\nCal, Dana");
@@ -380,7 +380,7 @@ namespace ProjectExplore
             {
                 DrawStringHelper(text, spriteBatch, spriteFont, position, false);
                 Vector2 textMeasure = spriteFont.MeasureString("Back");
-                spriteBatch.DrawString(spriteFont, "Back", new Vector2(213, 200.5f), Color.Yellow, 0f, textMeasure / 2, 1, SpriteEffects.None, 1f);
+                spriteBatch.DrawString(spriteFont, "Back", new Vector2(ScreenRectangle.Center.X, 200.5f), Color.Yellow, 0f, textMeasure / 2, 1, SpriteEffects.None, 1f);
 
             }
         }
@@ -471,16 +471,16 @@ namespace ProjectExplore
                     spriteBatch.Draw(handler.Game.Content.Load<Texture2D>("Images/etc/borderupdown"),
                        new Vector2(407, 0), null, Color.Red, 0f, Vector2.Zero, 1, SpriteEffects.None, 1);
                     spriteBatch.Draw(handler.Game.Content.Load<Texture2D>("Images/etc/borderleftright"),
-                        new Vector2(427 - 100, 0), null, Color.Red, 0f, Vector2.Zero, 1, SpriteEffects.None, 1);
+                        new Vector2(ScreenRectangle.Width - 100, 0), null, Color.Red, 0f, Vector2.Zero, 1, SpriteEffects.None, 1);
 
                     spriteBatch.Draw(handler.Game.Content.Load<Texture2D>("Images/etc/borderupdown"),
-                       new Vector2(0, 240 - 100), null, Color.Red, 0f, Vector2.Zero, 1, SpriteEffects.None, 1);
+                       new Vector2(0, ScreenRectangle.Height - 100), null, Color.Red, 0f, Vector2.Zero, 1, SpriteEffects.None, 1);
                     spriteBatch.Draw(handler.Game.Content.Load<Texture2D>("Images/etc/borderleftright"),
-                        new Vector2(0, 240 - 20), null, Color.Red, 0f, Vector2.Zero, 1, SpriteEffects.None, 1);
+                        new Vector2(0, ScreenRectangle.Height - 20), null, Color.Red, 0f, Vector2.Zero, 1, SpriteEffects.None, 1);
                     spriteBatch.Draw(handler.Game.Content.Load<Texture2D>("Images/etc/borderupdown"),
-                       new Vector2(407, 240 - 100), null, Color.Red, 0f, Vector2.Zero, 1, SpriteEffects.None, 1);
+                       new Vector2(407, ScreenRectangle.Height - 100), null, Color.Red, 0f, Vector2.Zero, 1, SpriteEffects.None, 1);
                     spriteBatch.Draw(handler.Game.Content.Load<Texture2D>("Images/etc/borderleftright"),
-                        new Vector2(427 - 100, 240 - 20), null, Color.Red, 0f, Vector2.Zero, 1, SpriteEffects.None, 1);
+                        new Vector2(ScreenRectangle.Width - 100, ScreenRectangle.Height - 20), null, Color.Red, 0f, Vector2.Zero, 1, SpriteEffects.None, 1);
                 }
                 DrawStringHelper ("X - Reset Screen\nA - Confirm Change\nB - Ignore Change\nLeft Stick Up/Down - Increase/Decrease Screen Size", spriteBatch, spriteFont, new Vector2(ScreenRectangle.Center.X, ScreenRectangle.Center.Y), false);
 
@@ -1138,7 +1138,7 @@ namespace ProjectExplore
             spriteBatch = new SpriteBatch(Game.GraphicsDevice);
             spriteFont = Game.Content.Load<SpriteFont>("Fonts/NormalFont");
             bigSpriteFont = Game.Content.Load<SpriteFont>("Fonts/BigFont");
-            menuScreen = new RenderTarget2D(Game.GraphicsDevice, 1280, 720, false, SurfaceFormat.Color, DepthFormat.None);
+            menuScreen = new RenderTarget2D(Game.GraphicsDevice, ProjectExplore.ScreenWidth, ProjectExplore.ScreenHeight, false, SurfaceFormat.Color, DepthFormat.None);
             base.LoadContent();
         }
 

@@ -31,10 +31,10 @@ namespace ProjectExplore
             body.Unmoveable = true;
 
             /// Let the spike interact with anything.
-            body.CollisionNumber = 2;
+            body.CollisionNumber = (int)CollisionNumbers.Enemy;
 
             // Spikes ignore enemies and other spikes (number 2).
-            body.NoCollisionWith.Add(2);
+            body.NoCollisionWith.Add((int)CollisionNumbers.Enemy);
 
             body.OnCollision += OnCollision;
 

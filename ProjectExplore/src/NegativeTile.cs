@@ -13,7 +13,7 @@ namespace ProjectExplore
         public NegativeTile(Vector2 positon, Level currentLevel)
             : base(positon, currentLevel)
         {
-            body.CollisionNumber = 4;
+            body.CollisionNumber = (int)CollisionNumbers.NegativeTile;
         }
     }
 }

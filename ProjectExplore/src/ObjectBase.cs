@@ -60,7 +60,7 @@ namespace ProjectExplore
             body = new CollisionBody(currentLevel.CollisionEngine, width, height, positon);
             // Default collision number for objects; subclasses set their own after this
             // constructor runs.
-            body.CollisionNumber = 8;
+            body.CollisionNumber = (int)CollisionNumbers.Object;
             body.IsStatic = true;
             this.currentLevel = currentLevel;
             initialPosition = positon;

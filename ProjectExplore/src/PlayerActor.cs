@@ -200,9 +200,9 @@ namespace ProjectExplore
             // shot restores into maximumTime after firing.
             this.currentGun = new Gun(this, null, Gun.BulletType.Player, 20, 1, 1, false, 0.45f, 3, 0.15f, true);
 
-            this.body.CollisionNumber = 1;
+            this.body.CollisionNumber = (int)CollisionNumbers.Player;
             // Bodies with collision number 1 ignore each other, so the two players never collide.
-            this.body.NoCollisionWith.Add(1);
+            this.body.NoCollisionWith.Add((int)CollisionNumbers.Player);
             this.body.InSimulation = true;
             this.body.OnCollision += OnCollision;
             if (index == Settings.GlobalPlayerOneIndex)
@@ -519,7 +519,7 @@ namespace ProjectExplore
         {
             if (!invincible)
             {
-                if (body2.IsBullet || body2.CollisionNumber == 2 || body2.CollisionNumber == 4)
+                if (body2.IsBullet || body2.CollisionNumber == (int)CollisionNumbers.Enemy || body2.CollisionNumber == (int)CollisionNumbers.NegativeTile)
                 {
                     if (!godMode)
                     {

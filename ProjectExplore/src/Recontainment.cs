@@ -20,7 +20,7 @@ namespace ProjectExplore
             body.OnCollision += OnCollision;
 
             /// Make sure the recontainment tile doesn't collide with bullets.
-            body.NoCollisionWith.Add(3);
+            body.NoCollisionWith.Add((int)CollisionNumbers.Bullet);
 
             currentLevel.FindNearestTile(body, true, false);
         }
@@ -32,7 +32,7 @@ namespace ProjectExplore
         private bool OnCollision(CollisionBody body1, CollisionBody body2)
         {
             /// If the recontainment tile collides with the player...
-            if (body2.CollisionNumber == 1)
+            if (body2.CollisionNumber == (int)CollisionNumbers.Player)
                 if (currentLevel.PlayerOne.Decontained)
                     /// If the player is decontained, recontain him.
                     /// Also play the recontained sound effect.

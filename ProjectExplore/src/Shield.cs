@@ -41,16 +41,16 @@ namespace ProjectExplore
             if (!player)
             { 
                 /// Make the body's collisionNumber 5.  This makes it So that the other body cannot shoot out of it.
-                shieldBody.CollisionNumber = 5;
+                shieldBody.CollisionNumber = (int)CollisionNumbers.Shield;
                 // The shield ignores its own side's bodies: enemies (2) for an enemy shield and
                 // the player (1) for a player shield.
-                shieldBody.NoCollisionWith.Add(2);
+                shieldBody.NoCollisionWith.Add((int)CollisionNumbers.Enemy);
             }
             else
             {
                 /// Make the body's collisionNumber 6.  This makes it So that the other body cannot shoot out of it.
-                shieldBody.CollisionNumber = 6;
-                shieldBody.NoCollisionWith.Add(1);
+                shieldBody.CollisionNumber = (int)CollisionNumbers.PlayerShield;
+                shieldBody.NoCollisionWith.Add((int)CollisionNumbers.Player);
             }
 
             /// Make the body static.

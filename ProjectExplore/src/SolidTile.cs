@@ -39,7 +39,7 @@ namespace ProjectExplore
             // Static so not moveable
             body.IsStatic = true;
             // All solid tiles are 9
-            body.CollisionNumber = 9;
+            body.CollisionNumber = (int)CollisionNumbers.Tile;
         }
 
         #endregion

@@ -35,7 +35,7 @@ namespace ProjectExplore
         {
             // Body2 is always the collision tile
             // If player boosting
-            if (body2.CollisionNumber == 1)
+            if (body2.CollisionNumber == (int)CollisionNumbers.Player)
                 if (body2.PlayerState == PlayerState.Boosting)
                 {
                     // Set the body to not be in simulation and change the animation

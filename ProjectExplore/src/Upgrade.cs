@@ -29,7 +29,7 @@ namespace ProjectExplore
 
         private Boolean OnCollision(CollisionBody body1, CollisionBody body2)
         {
-            if (body2.CollisionNumber == 1)
+            if (body2.CollisionNumber == (int)CollisionNumbers.Player)
             {
                 AudioHandler.PlaySoundEffect("powerup");
                 currentLevel.ShowDialogText(dialogText, dialogTimer, halfFrameRate, 1);

@@ -44,7 +44,7 @@ namespace ProjectExplore
 
         public bool OnCollision(CollisionBody body1, CollisionBody body2)
         {
-            if (body2.CollisionNumber == 1)
+            if (body2.CollisionNumber == (int)CollisionNumbers.Player)
             {
                 currentLevel.TileCleanUp(false);
                 int nextWarp = 0;

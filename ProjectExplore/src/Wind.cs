@@ -27,7 +27,7 @@ namespace ProjectExplore
             // orient the drawn animation.
             body.CollideWithThisOnce = true;
 
-            body.NoCollisionWith.Add(3);
+            body.NoCollisionWith.Add((int)CollisionNumbers.Bullet);
 
             this.direction = direction;
 

@@ -16,7 +16,7 @@ namespace ProjectExplore
         public WindGenerator(Vector2 position, Level currentLevel) 
             : base(position, currentLevel, 16, 16) //super
         {
-            body.CollisionNumber = 9;
+            body.CollisionNumber = (int)CollisionNumbers.Tile;
             body.Tag = "WindGenerator";
             
             animation = new Animation(currentLevel.ContentManager.Load<Texture2D>("Images/objects/windgentilesheet"),
