@@ -118,7 +118,7 @@ namespace ProjectExplore
             body.Rotation += MathHelper.ToRadians(20f);
 
             /// Move the bullet.
-            body.Position += bulletVelocity * (float)bulletPower / 20f;
+            body.Position += bulletVelocity * bulletPower / 20f;
 
             /// Update color timer.
             colorTimer += gameTime.ElapsedGameTime.TotalMilliseconds;

@@ -396,7 +396,7 @@ namespace ProjectExplore
             if (directionVector != Vector2.Zero) directionVector.Normalize(); //normalizes direction vector to get direction
 
             //creates a vector pointing towards the player
-            float shootingAngle = (float)(Math.Atan2((double)directionVector.X, (double)directionVector.Y));
+            float shootingAngle = (float)Math.Atan2(directionVector.X, directionVector.Y);
 
             currentGun.Shoot(-shootingAngle); //shoots current gun
 
@@ -414,7 +414,7 @@ namespace ProjectExplore
                 if (directionVector != Vector2.Zero) directionVector.Normalize(); //normalizes direction vector to get direction
 
                 //creates a vector pointing towards the player
-                shootingAngle = (float)(Math.Atan2((double)directionVector.X, (double)directionVector.Y));
+                shootingAngle = (float)Math.Atan2(directionVector.X, directionVector.Y);
 
                 secondGun.Shoot(-shootingAngle); //shoots current gun
 
@@ -505,11 +505,9 @@ namespace ProjectExplore
 
         protected Vector2 MoveToArea(Vector2 area, float speed, bool moveBody)
         {
-            Vector2 areaVector = area;
-
             Vector2 myPos = body.Position;
 
-            Vector2 directionVector = new Vector2(myPos.X - areaVector.X, myPos.Y - areaVector.Y);
+            Vector2 directionVector = new Vector2(myPos.X - area.X, myPos.Y - area.Y);
             if (directionVector != Vector2.Zero) directionVector.Normalize(); //normalizes direction vector to get direction
 
             if (moveBody) body.Position += -directionVector * speed; //moves body the direction * speed

@@ -134,7 +134,7 @@ namespace ProjectExplore
                 // turns around, shakes the screen, drops stones and pauses.
                 if (body.Position.X > safetyRectangle.Right)
                 {
-                    body.Position = new Vector2(body.Position.X, (float)random.Next(safetyRectangle.Top, safetyRectangle.Bottom));
+                    body.Position = new Vector2(body.Position.X, random.Next(safetyRectangle.Top, safetyRectangle.Bottom));
 
                     body.Rotation = MathHelper.ToRadians(180);
                     facingLeft = true;
@@ -146,7 +146,7 @@ namespace ProjectExplore
 
                 if (body.Position.X < safetyRectangle.Left)
                 {
-                    body.Position = new Vector2(body.Position.X, (float)random.Next(safetyRectangle.Top, safetyRectangle.Bottom));
+                    body.Position = new Vector2(body.Position.X, random.Next(safetyRectangle.Top, safetyRectangle.Bottom));
 
                     body.Rotation = 0;
                     facingLeft = false;

@@ -192,7 +192,7 @@ namespace ProjectExplore
             {
                 // spawnedObjects holds only LaserBox instances here; any other type in it would
                 // throw on the cast.
-                LaserBox laser = ((LaserBox)spawnedObjects[i]);
+                LaserBox laser = (LaserBox)spawnedObjects[i];
                 laser.DespawnLasers();
             }
 
@@ -205,7 +205,7 @@ namespace ProjectExplore
             // dies.
             for (int i = 0; i < spawnedObjects.Count; i++)
             {
-                LaserBox laser = ((LaserBox)spawnedObjects[i]);
+                LaserBox laser = (LaserBox)spawnedObjects[i];
                 laser.DespawnLasers();
             }
             base.DyingAnimation(gameTime);

@@ -387,7 +387,6 @@ namespace ProjectExplore
         {
             //Gets texture2D and rectangle for the health that surrounds the hud
             Texture2D tempText2D = ContentManager.Load<Texture2D>(@"Images\etc\healthborder");
-            Rectangle tempRec = new Rectangle((int)CameraPosition.X, (int)CameraPosition.Y, tempText2D.Width, tempText2D.Height);
 
             //Draws border if boost is obtained
             if (CurrentUpgrades.gotBOOST)
@@ -442,7 +441,7 @@ namespace ProjectExplore
             if (FightingBoss)
             {
                 Texture2D tempText3D = ContentManager.Load<Texture2D>(@"Images\etc\bosshealth");
-                spriteBatch.Draw(tempText3D, new Vector2((int)CameraPosition.X + Level.Width - tempText3D.Height / 2, PlayerOne.Body.Position.Y), new Rectangle(0, 0, (int)(tempText3D.Width * ((float)Boss.Health / (float)Boss.InitialHealth)), tempText3D.Height), Color.White, MathHelper.ToRadians(90), new Vector2(tempText3D.Width / 2, tempText3D.Height / 2), 0.65f, SpriteEffects.None, 0.55f);
+                spriteBatch.Draw(tempText3D, new Vector2((int)CameraPosition.X + Level.Width - tempText3D.Height / 2, PlayerOne.Body.Position.Y), new Rectangle(0, 0, (int)(tempText3D.Width * ((float)Boss.Health / Boss.InitialHealth)), tempText3D.Height), Color.White, MathHelper.ToRadians(90), new Vector2(tempText3D.Width / 2, tempText3D.Height / 2), 0.65f, SpriteEffects.None, 0.55f);
             }
 
             //Draws the player one and player two health meter

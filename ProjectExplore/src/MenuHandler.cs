@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using EasyStorage;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
@@ -644,7 +643,7 @@ namespace ProjectExplore
                     }
                     // Asks for a storage device only once, right after a press, while the save
                     // data is not yet loaded.
-                    if (startGame && !SaveHandler.Loaded) ((SaveDevice)SaveHandler.SaveDevice).PromptForDevice();
+                    if (startGame && !SaveHandler.Loaded) SaveHandler.SaveDevice.PromptForDevice();
                 }
             }
         }

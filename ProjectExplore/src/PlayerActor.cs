@@ -712,7 +712,7 @@ namespace ProjectExplore
                 body.Rotation = UpdateThumbStickAngle(gamePadState.ThumbSticks.Left);
 
                 // Update Position
-                this.body.Position += new Vector2(stick.X, stick.Y);
+                this.body.Position += stick;
 
                 topSpeed = stick;
             }

@@ -64,11 +64,7 @@ namespace Module_Basic_Entities {
 
         #region ToString
         public override string ToString() {
-            String ret = "";
-
-            ret = String.Format("Block Informations:\nUser1: {0}\nUser2: {1}\n", User1, User2);
-
-            return ret;
+            return String.Format("Block Informations:\nUser1: {0}\nUser2: {1}\n", User1, User2);
         }
         #endregion
     }

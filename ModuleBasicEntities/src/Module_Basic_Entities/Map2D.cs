@@ -25,9 +25,9 @@ namespace Module_Basic_Entities {
                     ((Layer2D)child).Draw(gameTime, SpriteBatch, WorldPosition, Color);
 
                 } else if (child is Map) {
-                    (((Map2D)child)).SpriteBatch = SpriteBatch;
-                    (((Map2D)child)).WorldPosition = WorldPosition;
-                    (((Map2D)child)).Color = Color;
+                    ((Map2D)child).SpriteBatch = SpriteBatch;
+                    ((Map2D)child).WorldPosition = WorldPosition;
+                    ((Map2D)child).Color = Color;
                 }
             }
 

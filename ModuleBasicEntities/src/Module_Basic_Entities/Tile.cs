@@ -54,11 +54,7 @@ namespace Module_Basic_Entities {
         }
 
         public override string ToString() {
-            String ret = "";
-
-            ret = String.Format("Tile Informations:\nId: {0}\nWalkable: {1}\nPosition: {2}\n", Id, Walkable, Position);
-
-            return ret;
+            return String.Format("Tile Informations:\nId: {0}\nWalkable: {1}\nPosition: {2}\n", Id, Walkable, Position);
         }
         #endregion
     }
