@@ -11,12 +11,12 @@ namespace Module_Persistence
         protected override Map2D Read(ContentReader input, Map2D existingInstance)
         {
             List<List<Tile>> tiles = null;
-            List<Tile> tt = null;
+            List<Tile> column = null;
             List<BLKSTR> blkStr = null;
-            Tile t;
+            Tile tile;
 
             int numberLayers;
-            int lCount = 0;
+            int layersRead = 0;
 
             Map2D m = new Map2D();
             m.Init();
@@ -26,7 +26,7 @@ namespace Module_Persistence
             do
             {
                 tiles = new List<List<Tile>>();
-                tt = new List<Tile>();
+                column = new List<Tile>();
                 blkStr = new List<BLKSTR>();
 
                 // The layer count is read again for every layer, so the value read last decides
@@ -39,43 +39,42 @@ namespace Module_Persistence
                 int i = 0;
                 while (i < numBSTR)
                 {
-                    BLKSTR aux = input.ReadObject<BLKSTR>(new BLKSTRCustomContentTypeReader(typeof(BLKSTR)));
-                    blkStr.Add(aux);
+                    BLKSTR block = input.ReadObject<BLKSTR>(new BLKSTRCustomContentTypeReader(typeof(BLKSTR)));
+                    blkStr.Add(block);
                     i++;
                 }
 
 
-                int numberTiles = input.ReadObject<int>();
-                int w = input.ReadObject<int>();
+                int columns = input.ReadObject<int>();
+                int rows = input.ReadObject<int>();
                 int h = input.ReadObject<int>();
                 int stripHeight_ = input.ReadObject<int>();
-                Texture2D t2d = input.ReadExternalReference<Texture2D>();
+                Texture2D tileStrip = input.ReadExternalReference<Texture2D>();
 
                 int count = 0;
                 int j = 0, k = 0;
-                // numberTiles * w tiles are read in total, grouped into numberTiles columns of w
-                // tiles each.
-                while (count < numberTiles * w)
+                // columns * rows tiles are read in total, grouped into columns of rows tiles each.
+                while (count < columns * rows)
                 {
-                    t = input.ReadObject<Tile>(new TileCustomContentTypeReader(typeof(Tile)));
+                    tile = input.ReadObject<Tile>(new TileCustomContentTypeReader(typeof(Tile)));
                     // k is the column and j the row within it. For example, with stripHeight_ 32
                     // and h 16, the tile at k=2, j=3 is placed at (64, 48).
-                    t.Position = new Vector2(k * stripHeight_, j * h);
-                    tt.Add(t);
-                    // This reduces to j >= w - 1. After the w-th tile the column is closed, and j
-                    // is set to -1 so the increment below brings it back to 0.
-                    if (k * w + j >= k * w + w - 1)
+                    tile.Position = new Vector2(k * stripHeight_, j * h);
+                    column.Add(tile);
+                    // This reduces to j >= rows - 1. After the last tile of a column the column is
+                    // closed, and j is set to -1 so the increment below brings it back to 0.
+                    if (k * rows + j >= k * rows + rows - 1)
                     {
                         k++;
                         j = -1;
-                        tiles.Add(tt);
-                        tt = new List<Tile>();
+                        tiles.Add(column);
+                        column = new List<Tile>();
                     }
                     count++;
                     j++;
                 }
 
-                currentLayer = new Layer2D(tiles, numberTiles, w, h, stripHeight_, blkStr);
+                currentLayer = new Layer2D(tiles, columns, rows, h, stripHeight_, blkStr);
 
                 m.Add(currentLayer);
 
@@ -83,11 +82,11 @@ namespace Module_Persistence
                 int totalTiles = input.ReadObject<int>();
                 int tileStripWidth = input.ReadObject<int>();
                 int tileStripHeight = input.ReadObject<int>();
-                currentLayer.TileStripTexture = t2d;
+                currentLayer.TileStripTexture = tileStrip;
                 // The texture must be set before the source areas are built from it.
                 currentLayer.BuildSourceRectanglesTileStrip(totalTiles, tileStripWidth);
-                lCount++;
-            } while (lCount < numberLayers);
+                layersRead++;
+            } while (layersRead < numberLayers);
 
             return m;
         }

@@ -42,34 +42,34 @@ namespace ProjectExplore
             }
 		}
 
-		public void AddHealthUpgrades(string String)
+		public void AddHealthUpgrades(string levelName)
 		{
-            AddToList(healthUpgradeList, String);
+            AddToList(healthUpgradeList, levelName);
 		}
 
-		public void AddArtifactOne(string String)
+		public void AddArtifactOne(string levelName)
 		{
-            AddToList(artifactOneList, String);
+            AddToList(artifactOneList, levelName);
 		}
 
-		public void AddArtifactTwo(string String)
+		public void AddArtifactTwo(string levelName)
 		{
-            AddToList(artifactTwoList, String);
+            AddToList(artifactTwoList, levelName);
 		}
 
-		public void AddArtifactThree(string String)
+		public void AddArtifactThree(string levelName)
 		{
-            AddToList(artifactThreeList, String);
+            AddToList(artifactThreeList, levelName);
 		}
 
-		public void AddBoostUpgrades(string String)
+		public void AddBoostUpgrades(string levelName)
 		{
-            AddToList(boostUpgradeList, String);
+            AddToList(boostUpgradeList, levelName);
 		}
 
-        public void AddLevelComplete(string String)
+        public void AddLevelComplete(string levelName)
         {
-            AddToList(levelsCompleteList, String);
+            AddToList(levelsCompleteList, levelName);
         }
 
         /// <summary>
