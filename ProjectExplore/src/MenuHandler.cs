@@ -114,12 +114,12 @@ namespace ProjectExplore
                     else spriteBatch.Draw(gameScreen, Vector2.Zero, null, Color.Gray, 0f, Vector2.Zero, 0.33333f, SpriteEffects.None, 0);
                     if (!dontDrawTextBG)
                     {
-                        Texture2D bg = handler.ContentManager.Load<Texture2D>("Images/menus/menu_namebg");
-                        spriteBatch.Draw(bg, new Vector2(BacktextRectangle.Right + (ScreenRectangle.Width - BacktextRectangle.Right) / 2, BacktextRectangle.Top + bg.Height / 2), null, Color.White, 0f, new Vector2(bg.Width / 2, bg.Height / 2), 1f, SpriteEffects.None, .5f);
+                        Texture2D nameBackground = handler.ContentManager.Load<Texture2D>("Images/menus/menu_namebg");
+                        spriteBatch.Draw(nameBackground, new Vector2(BacktextRectangle.Right + (ScreenRectangle.Width - BacktextRectangle.Right) / 2, BacktextRectangle.Top + nameBackground.Height / 2), null, Color.White, 0f, new Vector2(nameBackground.Width / 2, nameBackground.Height / 2), 1f, SpriteEffects.None, .5f);
                         Vector2 textSize = spriteFont.MeasureString("Null\nDivide");
-                        spriteBatch.DrawString(spriteFont, "Null\nDivide", new Vector2(BacktextRectangle.Right + (ScreenRectangle.Width - BacktextRectangle.Right) / 2, BacktextRectangle.Top + bg.Height / 2), Color.White, 0f, new Vector2(textSize.X / 2, textSize.Y / 2), 1f, SpriteEffects.None, 1f);
-                        Texture2D bg2 = handler.ContentManager.Load<Texture2D>("Images/menus/menu_textbg");
-                        spriteBatch.Draw(bg2, new Vector2(ScreenRectangle.Center.X, ScreenRectangle.Center.Y), null, Color.White, 0f, new Vector2(bg2.Width / 2, bg2.Height / 2), 1f, SpriteEffects.None, .5f);
+                        spriteBatch.DrawString(spriteFont, "Null\nDivide", new Vector2(BacktextRectangle.Right + (ScreenRectangle.Width - BacktextRectangle.Right) / 2, BacktextRectangle.Top + nameBackground.Height / 2), Color.White, 0f, new Vector2(textSize.X / 2, textSize.Y / 2), 1f, SpriteEffects.None, 1f);
+                        Texture2D textBackground = handler.ContentManager.Load<Texture2D>("Images/menus/menu_textbg");
+                        spriteBatch.Draw(textBackground, new Vector2(ScreenRectangle.Center.X, ScreenRectangle.Center.Y), null, Color.White, 0f, new Vector2(textBackground.Width / 2, textBackground.Height / 2), 1f, SpriteEffects.None, .5f);
                     }
                     DrawHelper(spriteBatch, spriteFont);
                 }
@@ -418,7 +418,7 @@ namespace ProjectExplore
             {
                 // Both A and B release control of the screen; B first puts back the ratio from
                 // before editing.
-                bool op = false;
+                bool releaseControl = false;
                 if (gamePadState.IsButtonDown(Buttons.LeftThumbstickDown) && !oldGamePadState.IsButtonDown(Buttons.LeftThumbstickDown))
                 {
                     // Steps of 0.01 while at or above 0.8 or at or below 1.2, so the value can
@@ -437,14 +437,14 @@ namespace ProjectExplore
                 }
                 else if (gamePadState.IsButtonDown(Buttons.A) && !oldGamePadState.IsButtonDown(Buttons.A))
                 {
-                    op = true;
+                    releaseControl = true;
                 }
                 else if (gamePadState.IsButtonDown(Buttons.B) && !oldGamePadState.IsButtonDown(Buttons.B))
                 {
                     SaveHandler.GameSaveData.titleSafeRatio = oldTitleSafeRatio;
-                    op = true;
+                    releaseControl = true;
                 }
-                if (op == true)
+                if (releaseControl == true)
                 {
                     hasControl = false;
                     handler.changingDisplay = false;
@@ -987,12 +987,12 @@ namespace ProjectExplore
         private SpriteFont spriteFont;
         private SpriteFont bigSpriteFont;
         private RenderTarget2D menuScreen;
-        private static bool ab;
+        private static bool gameHasBegun;
 
         public static bool GameHasBegun
         {
-            get { return ab; }
-            set { ab = value; }
+            get { return gameHasBegun; }
+            set { gameHasBegun = value; }
         }
         public MenuHandler(Game game)
             : base(game)
@@ -1109,14 +1109,14 @@ namespace ProjectExplore
             Menu returnMenu = new Menu(this, 1, "Return to\nMain Menu?\nProgress will be\nSaved.");
             returnMenu.AddOption(new ReturnToMainMenuOption(returnMenu));
             returnMenu.AddOption(new BackOption(returnMenu));
-            Menu returnMenu2 = new Menu(this, 1, "Return to\nMission Menu?\nProgress will be\nSaved.");
-            returnMenu2.AddOption(new ReturnToLevelMenuOption(returnMenu2));
-            returnMenu2.AddOption(new BackOption(returnMenu2));
+            Menu missionReturnMenu = new Menu(this, 1, "Return to\nMission Menu?\nProgress will be\nSaved.");
+            missionReturnMenu.AddOption(new ReturnToLevelMenuOption(missionReturnMenu));
+            missionReturnMenu.AddOption(new BackOption(missionReturnMenu));
             pauseMenu = new Menu(this);
             pauseMenu.AddOption(new ReturnToGameOption(pauseMenu));
             pauseMenu.AddOption(new LoadMenuOption("Medals", pauseMenu, "NULL", medalMenu));
             pauseMenu.AddOption(new LoadMenuOption("Options", pauseMenu, "NULL", optionMenu));
-            pauseMenu.AddOption(new LoadMenuOption("Mission Menu", pauseMenu, "NULL", returnMenu2));
+            pauseMenu.AddOption(new LoadMenuOption("Mission Menu", pauseMenu, "NULL", missionReturnMenu));
             pauseMenu.AddOption(new LoadMenuOption("Main Menu", pauseMenu, "NULL", returnMenu));
             Menu exitMenu = new Menu(this, 1, "Exit to\nDashboard?");
             exitMenu.AddOption(new ReturnToDashboardOption(exitMenu));
