@@ -39,7 +39,7 @@ namespace ProjectExplore
         private float scale;
         private bool penetrates;
 
-        bool color;
+        bool alternateColor;
         double colorTimer;
         Level currentLevel;
 
@@ -128,17 +128,17 @@ namespace ProjectExplore
         {
             /// Draw the bullet.
             if(gun.GunBulletType == Gun.BulletType.Player)
-                spriteBatch.Draw(texture, Body.Position, null, color ? Color.CornflowerBlue : Color.Yellow, body.Rotation,
+                spriteBatch.Draw(texture, Body.Position, null, alternateColor ? Color.CornflowerBlue : Color.Yellow, body.Rotation,
                     new Vector2(texture.Width / 2, texture.Height / 2), scale, SpriteEffects.None, .75f);
             else
-                spriteBatch.Draw(texture, Body.Position, null, color ? Color.Red : Color.Purple, body.Rotation,
+                spriteBatch.Draw(texture, Body.Position, null, alternateColor ? Color.Red : Color.Purple, body.Rotation,
                     new Vector2(texture.Width / 2, texture.Height / 2), scale, SpriteEffects.None, .75f);
 
             /// Indicate to the bullet it needs to change colors.
             if (colorTimer >= 50)
             {
                 colorTimer = 0;
-                color = !color;
+                alternateColor = !alternateColor;
             }
         }
 

@@ -96,13 +96,13 @@ namespace ProjectExplore
             // textures come from the cache.
             for (int i = 0; i < PixelCountList[enemyName]; i++)
             {
-                Texture2D texture2;
+                Texture2D blockTexture;
                 // New block textures are made only while the enemy name is not cached yet.
                 if (!EnemyTextureList.ContainsKey(enemyName))
                 {
-                    texture2 = new Texture2D(currentLevel.Handler.Game.GraphicsDevice, 2, 2);
-                    texture2.SetData<Color>(pixelList[i]);
-                    textureList.Add(texture2);
+                    blockTexture = new Texture2D(currentLevel.Handler.Game.GraphicsDevice, 2, 2);
+                    blockTexture.SetData<Color>(pixelList[i]);
+                    textureList.Add(blockTexture);
                 }
                 vectorList.Add(new Vector2(body.Position.X - texture.Width / 2 + drawLength, body.Position.Y - texture.Height / 2 + drawHeight));
                 // Each block picks one of eight directions with equal chance.

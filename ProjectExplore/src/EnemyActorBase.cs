@@ -386,13 +386,13 @@ namespace ProjectExplore
         {
             Gun secondGun = new Gun(currentGun);
 
-            Vector2 playerOnePosition = currentLevel.PlayerOne.Body.Position; //player one position
+            Vector2 playerPosition = currentLevel.PlayerOne.Body.Position; //player one position
 
             Vector2 myPos = body.Position;
 
             #region Shoot at player one
 
-            Vector2 directionVector = new Vector2(myPos.X - playerOnePosition.X, myPos.Y - playerOnePosition.Y);
+            Vector2 directionVector = new Vector2(myPos.X - playerPosition.X, myPos.Y - playerPosition.Y);
             if (directionVector != Vector2.Zero) directionVector.Normalize(); //normalizes direction vector to get direction
 
             //creates a vector pointing towards the player
@@ -404,13 +404,13 @@ namespace ProjectExplore
 
             if (currentLevel.PlayerTwo != null)
             {
-                playerOnePosition = currentLevel.PlayerTwo.Body.Position; //player one position
+                playerPosition = currentLevel.PlayerTwo.Body.Position; //player two position
 
                 myPos = body.Position;
 
                 #region Shoot at player two
 
-                directionVector = new Vector2(myPos.X - playerOnePosition.X, myPos.Y - playerOnePosition.Y);
+                directionVector = new Vector2(myPos.X - playerPosition.X, myPos.Y - playerPosition.Y);
                 if (directionVector != Vector2.Zero) directionVector.Normalize(); //normalizes direction vector to get direction
 
                 //creates a vector pointing towards the player
@@ -547,11 +547,11 @@ namespace ProjectExplore
         {
             // Camera position plus half of the screen size is the centre of the view, e.g.
             // (213, 120) from the camera's corner.
-            Vector2 playerPos = new Vector2(currentLevel.CameraPosition.X + Level.Width / 2, currentLevel.CameraPosition.Y + Level.Height / 2);
+            Vector2 viewCentre = new Vector2(currentLevel.CameraPosition.X + Level.Width / 2, currentLevel.CameraPosition.Y + Level.Height / 2);
 
             Vector2 myPos = body.Position;
 
-            Vector2 dif = new Vector2(myPos.X - playerPos.X, myPos.Y - playerPos.Y);
+            Vector2 dif = new Vector2(myPos.X - viewCentre.X, myPos.Y - viewCentre.Y);
             if (dif != Vector2.Zero) dif.Normalize(); //normalizes direction vector to get direction
             // Moves one pixel per call towards the centre.
             body.Position += -dif; //moves body the direction * speed

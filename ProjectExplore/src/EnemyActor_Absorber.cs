@@ -10,7 +10,7 @@ namespace ProjectExplore
     {
         #region Variables
 
-        private Timer sound;
+        private Timer soundTimer;
 
         #endregion
 
@@ -20,7 +20,7 @@ namespace ProjectExplore
             : base(position, level, 30, 30, 5, "Absorber", level.ContentManager.Load<Texture2D>(
             "Images/actors/enemy_absorber"))
         {
-            sound = new Timer(0.5);
+            soundTimer = new Timer(0.5);
             body.IsStatic = true;
             animation = new Animation(level.ContentManager.Load<Texture2D>("Images/actors/enemy_absorbersheet"), body,
                                       true, true, 0.10f);
@@ -32,7 +32,7 @@ namespace ProjectExplore
 
         protected override void EnemyAction(GameTime gameTime)
         {
-            if (sound.UpdateTimerAndCheck(gameTime))
+            if (soundTimer.UpdateTimerAndCheck(gameTime))
                 AudioHandler.PlaySoundEffect("absorb", true);
             // Find enemies unit vector towards player
             // Add it onto player as for a force
@@ -49,7 +49,7 @@ namespace ProjectExplore
 
         protected override void Reset(bool immediateRestart)
         {
-            sound.Reset();
+            soundTimer.Reset();
             base.Reset(immediateRestart);
         }
 

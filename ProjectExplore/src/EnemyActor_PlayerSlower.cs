@@ -12,7 +12,7 @@ namespace ProjectExplore
     {
         #region Variables
 
-        private Timer sound;
+        private Timer soundTimer;
 
         #endregion
 
@@ -22,7 +22,7 @@ namespace ProjectExplore
             : base(position, level, 24, 20, 3, "PlayerSlower", level.ContentManager.Load<Texture2D>(
             "Images/actors/enemy_playerslower"))
         {
-            sound = new Timer(0.5);
+            soundTimer = new Timer(0.5);
             body.IsStatic = true;
             currentGun.maximumTime = 2;
         }
@@ -33,7 +33,7 @@ namespace ProjectExplore
 
         protected override void EnemyAction(GameTime gameTime)
         {
-            if (sound.UpdateTimerAndCheck(gameTime))
+            if (soundTimer.UpdateTimerAndCheck(gameTime))
                 AudioHandler.PlaySoundEffect("slower", true);
             // Magic numbers used to control the spark on the enemy
             scale += 0.05f;
@@ -51,7 +51,7 @@ namespace ProjectExplore
 
         protected override void Reset(bool immediateRestart)
         {
-            sound.Reset();
+            soundTimer.Reset();
             base.Reset(immediateRestart);
             // Cleared after base.Reset so the level flag is false once the enemy is reset.
             currentLevel.HalvingPlayerSpeed = false;

@@ -13,7 +13,7 @@ namespace ProjectExplore
     class EnemyActor_SpinSaw : EnemyActorBase
     {
         private double spinTimer;
-        private Vector2 playerLocation;
+        private Vector2 directionFromPlayer;
         private Boolean notFirstSpin, playedSound;
 
         public EnemyActor_SpinSaw(Vector2 position, Level level)
@@ -29,7 +29,7 @@ namespace ProjectExplore
             if (notFirstSpin) spinAmount = 1;
             if (spinTimer >= 0 && spinTimer < spinAmount)
             {
-                playerLocation = MoveToPlayer(0f, false);
+                directionFromPlayer = MoveToPlayer(0f, false);
                 body.Rotation += 0.05f;
             }
 
@@ -43,7 +43,7 @@ namespace ProjectExplore
                 mirrorDash = true;
                 body.Rotation += 0.5f;
                 // Moves against the stored vector, three times it per frame.
-                body.Position += -playerLocation * 3;
+                body.Position += -directionFromPlayer * 3;
             }
 
             // Ends the dash one second after it starts and rearms the shorter wind-up.

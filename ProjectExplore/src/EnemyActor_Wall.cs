@@ -84,13 +84,13 @@ namespace ProjectExplore
                     {
                         health = initialHealth;
                         body.InSimulation = true;
-                        Boolean noMoveTwo = false; ;
+                        Boolean playerInWay = false;
                         if (currentLevel.PlayerTwo != null)
-                            if (body.Rectangle.Intersects(currentLevel.PlayerTwo.Body.Rectangle)) noMoveTwo = true;
-                        if (body.Rectangle.Intersects(currentLevel.PlayerOne.Body.Rectangle)) noMoveTwo = true;
+                            if (body.Rectangle.Intersects(currentLevel.PlayerTwo.Body.Rectangle)) playerInWay = true;
+                        if (body.Rectangle.Intersects(currentLevel.PlayerOne.Body.Rectangle)) playerInWay = true;
                         // Will not close on a player: it stays open, and health is set below the
                         // 9996 trigger so the cycle runs again next frame.
-                        if (noMoveTwo)
+                        if (playerInWay)
                         {
                             body.InSimulation = false;
                             health = 9990;

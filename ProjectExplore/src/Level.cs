@@ -374,24 +374,24 @@ namespace ProjectExplore
                 if (halvingFrameRate)
                     spriteBatch.Draw(ContentManager.Load<Texture2D>("Images/etc/blackmask3"), new Vector2((int)CameraPosition.X - 100, (int)CameraPosition.Y - 100), null, Color.White, 0, Vector2.Zero, 1f, SpriteEffects.None, 0.95f);
                 //Dialog text
-                SpriteFont normalFont = ContentManager.Load<SpriteFont>(@"Fonts\LargeFont");
-                float width = normalFont.MeasureString(dialogText).X;
-                float height = normalFont.MeasureString(dialogText).Y;
+                SpriteFont largeFont = ContentManager.Load<SpriteFont>(@"Fonts\LargeFont");
+                float width = largeFont.MeasureString(dialogText).X;
+                float height = largeFont.MeasureString(dialogText).Y;
                 // The text is centred horizontally and placed 45 pixels below the screen centre,
                 // since its origin is set to half its measured size.
-                spriteBatch.DrawString(normalFont, dialogText, new Vector2((int)CameraPosition.X + Level.Width / 2, (int)CameraPosition.Y + Level.Height / 2 + 45), Color.Yellow, 0f, new Vector2(width / 2, height / 2), 1f, SpriteEffects.None, 1f);
+                spriteBatch.DrawString(largeFont, dialogText, new Vector2((int)CameraPosition.X + Level.Width / 2, (int)CameraPosition.Y + Level.Height / 2 + 45), Color.Yellow, 0f, new Vector2(width / 2, height / 2), 1f, SpriteEffects.None, 1f);
             }
         }
 
         private void DrawHud(SpriteBatch spriteBatch)
         {
             //Gets texture2D and rectangle for the health that surrounds the hud
-            Texture2D tempText2D = ContentManager.Load<Texture2D>(@"Images\etc\healthborder");
+            Texture2D healthBorderTexture = ContentManager.Load<Texture2D>(@"Images\etc\healthborder");
 
             //Draws border if boost is obtained
             if (CurrentUpgrades.gotBOOST)
             {
-                spriteBatch.Draw(tempText2D, new Vector2((int)CameraPosition.X + Level.Width - tempText2D.Width + tempText2D.Width / 2, (int)CameraPosition.Y + tempText2D.Height / 2), null, Color.White, 0f, new Vector2(tempText2D.Width / 2, tempText2D.Height / 2), 1f, SpriteEffects.None, 0.55f);
+                spriteBatch.Draw(healthBorderTexture, new Vector2((int)CameraPosition.X + Level.Width - healthBorderTexture.Width + healthBorderTexture.Width / 2, (int)CameraPosition.Y + healthBorderTexture.Height / 2), null, Color.White, 0f, new Vector2(healthBorderTexture.Width / 2, healthBorderTexture.Height / 2), 1f, SpriteEffects.None, 0.55f);
 
                 //Draws the boost text
                 SpriteFont tempSpriteFont = ContentManager.Load<SpriteFont>(@"Fonts\NormalFont");
@@ -399,7 +399,7 @@ namespace ProjectExplore
                 var tempYLocation = tempSpriteFont.MeasureString("SER-B: " + (int)PlayerOne.BoostMeter + "%").Y;
 
                 //Draws the border then the text over top of the border
-                spriteBatch.DrawString(tempSpriteFont, "SER-B: " + (int)PlayerOne.BoostMeter + "%", new Vector2((int)CameraPosition.X + Level.Width - tempText2D.Width + tempText2D.Width / 2, (int)CameraPosition.Y + tempText2D.Height / 2), (PlayerOne.BoostMeter > 20 ? Color.Yellow : Color.Red), 0f, new Vector2(tempXLocation / 2, tempYLocation / 2), 1f, SpriteEffects.None, 0.56f);
+                spriteBatch.DrawString(tempSpriteFont, "SER-B: " + (int)PlayerOne.BoostMeter + "%", new Vector2((int)CameraPosition.X + Level.Width - healthBorderTexture.Width + healthBorderTexture.Width / 2, (int)CameraPosition.Y + healthBorderTexture.Height / 2), (PlayerOne.BoostMeter > 20 ? Color.Yellow : Color.Red), 0f, new Vector2(tempXLocation / 2, tempYLocation / 2), 1f, SpriteEffects.None, 0.56f);
             }
 
             SpriteFont NormalFont = ContentManager.Load<SpriteFont>(@"Fonts\NormalFont");
@@ -409,7 +409,7 @@ namespace ProjectExplore
 
             //Draws the warning that player one must wait before spawning in the second player
             if (showMessage)
-                spriteBatch.DrawString(NormalFont, "Wait " + Math.Round(playerTwoSpawnTimer.TimeLeft, 0) + " Seconds...", new Vector2((int)CameraPosition.X + tempText2D.Width - tempText2D.Width / 2, (int)CameraPosition.Y - tempText2D.Height / 2 + Level.Height), Color.Yellow, 0f, new Vector2(width / 2, height / 2), 1f, SpriteEffects.None, 0.9f);
+                spriteBatch.DrawString(NormalFont, "Wait " + Math.Round(playerTwoSpawnTimer.TimeLeft, 0) + " Seconds...", new Vector2((int)CameraPosition.X + healthBorderTexture.Width - healthBorderTexture.Width / 2, (int)CameraPosition.Y - healthBorderTexture.Height / 2 + Level.Height), Color.Yellow, 0f, new Vector2(width / 2, height / 2), 1f, SpriteEffects.None, 0.9f);
 
             //Draws the decontainment timer
             if (PlayerOne.Decontained)
@@ -434,20 +434,20 @@ namespace ProjectExplore
             {
                 Texture2D BombText = ContentManager.Load<Texture2D>(@"Images\etc\bomb");
                 for (int i = 0; i < PlayerOne.LightBombs; i++)
-                    spriteBatch.Draw(BombText, new Vector2((int)CameraPosition.X + Level.Width - tempText2D.Width + i * 10, (int)CameraPosition.Y + tempText2D.Height + 2), null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0.85f);
+                    spriteBatch.Draw(BombText, new Vector2((int)CameraPosition.X + Level.Width - healthBorderTexture.Width + i * 10, (int)CameraPosition.Y + healthBorderTexture.Height + 2), null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0.85f);
             }
 
             //Boss health meter
             if (FightingBoss)
             {
-                Texture2D tempText3D = ContentManager.Load<Texture2D>(@"Images\etc\bosshealth");
-                spriteBatch.Draw(tempText3D, new Vector2((int)CameraPosition.X + Level.Width - tempText3D.Height / 2, PlayerOne.Body.Position.Y), new Rectangle(0, 0, (int)(tempText3D.Width * ((float)Boss.Health / Boss.InitialHealth)), tempText3D.Height), Color.White, MathHelper.ToRadians(90), new Vector2(tempText3D.Width / 2, tempText3D.Height / 2), 0.65f, SpriteEffects.None, 0.55f);
+                Texture2D bossHealthTexture = ContentManager.Load<Texture2D>(@"Images\etc\bosshealth");
+                spriteBatch.Draw(bossHealthTexture, new Vector2((int)CameraPosition.X + Level.Width - bossHealthTexture.Height / 2, PlayerOne.Body.Position.Y), new Rectangle(0, 0, (int)(bossHealthTexture.Width * ((float)Boss.Health / Boss.InitialHealth)), bossHealthTexture.Height), Color.White, MathHelper.ToRadians(90), new Vector2(bossHealthTexture.Width / 2, bossHealthTexture.Height / 2), 0.65f, SpriteEffects.None, 0.55f);
             }
 
             //Draws the player one and player two health meter
-            Texture2D tempText = ContentManager.Load<Texture2D>(@"Images\etc\health");
+            Texture2D healthTexture = ContentManager.Load<Texture2D>(@"Images\etc\health");
             for (int i = 0; i < PlayerOne.Health; i++)
-                spriteBatch.Draw(tempText, new Vector2((int)CameraPosition.X + i * (tempText.Width / 2) + (3 * i) + 3, (int)CameraPosition.Y + 3), null, Color.White, 0f, Vector2.Zero, .5f, SpriteEffects.None, 0.85f);
+                spriteBatch.Draw(healthTexture, new Vector2((int)CameraPosition.X + i * (healthTexture.Width / 2) + (3 * i) + 3, (int)CameraPosition.Y + 3), null, Color.White, 0f, Vector2.Zero, .5f, SpriteEffects.None, 0.85f);
         }
 
         //This controlls the in and out transition

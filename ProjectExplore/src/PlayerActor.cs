@@ -107,7 +107,7 @@ namespace ProjectExplore
         { get { return decontainedTimer; } }
 
         private Timer chargeSoundTimer;
-        private Timer chargeSoundTimer2;
+        private Timer chargedSoundTimer;
         private Timer dashSoundTimer;
                 
         private float aimingRotation;
@@ -235,7 +235,7 @@ namespace ProjectExplore
             // A 2.5 second hold of the right trigger charges a phase shot.
             phaseShotTimer = new Timer(2.5);
             chargeSoundTimer = new Timer(.5);
-            chargeSoundTimer2 = new Timer(.25);
+            chargedSoundTimer = new Timer(.25);
             dashSoundTimer = new Timer(.25);
 
             notAiming = true;
@@ -746,7 +746,7 @@ namespace ProjectExplore
                     //charged - orange - bright
                     else
                     {
-                        if (this.chargeSoundTimer2.UpdateTimerAndCheck(gameTime))
+                        if (this.chargedSoundTimer.UpdateTimerAndCheck(gameTime))
                             AudioHandler.PlaySoundEffect("charge");
                         this.FlashCharacter(.1, Color.Orange, .05, 5, 0);
                     }
@@ -773,7 +773,7 @@ namespace ProjectExplore
                 {
                     this.phaseShotTimer.Reset();
                     this.chargeSoundTimer.Reset();                    
-                    this.chargeSoundTimer2.Reset();
+                    this.chargedSoundTimer.Reset();
                 }
             }
 

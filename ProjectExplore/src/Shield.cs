@@ -6,13 +6,13 @@ using Microsoft.Xna.Framework.Graphics;
 namespace ProjectExplore
 {
     /// <summary>
-    /// The shield an enemy can use.
+    /// The shield an enemy or a player can use.
     /// </summary>
     class Shield
     {
         private Texture2D texture;
 
-        private CollisionBody enemyBody;
+        private CollisionBody ownerBody;
 
         private CollisionBody shieldBody;
         public CollisionBody Body
@@ -28,15 +28,15 @@ namespace ProjectExplore
             get { return shieldBody.InSimulation; }
         }
 
-        public Shield(CollisionBody enemyBody, Level currentLevel, bool player)
+        public Shield(CollisionBody ownerBody, Level currentLevel, bool player)
         {
             texture = currentLevel.ContentManager.Load<Texture2D>(
                 "Images/actors/enemy_shield");
 
-            this.enemyBody = enemyBody;
+            this.ownerBody = ownerBody;
 
             /// Create a new body for the shield.
-            shieldBody = new CollisionBody(currentLevel.CollisionEngine, 40, 40, enemyBody.Position);
+            shieldBody = new CollisionBody(currentLevel.CollisionEngine, 40, 40, ownerBody.Position);
 
             if (!player)
             { 
@@ -67,7 +67,7 @@ namespace ProjectExplore
         public void Update()
         {
             /// Make the shield body position the same as the enemy.
-            shieldBody.Position = enemyBody.Position;
+            shieldBody.Position = ownerBody.Position;
 
             /// Update shield body.
             shieldBody.UpdateRectangle();
