@@ -20,7 +20,7 @@ namespace ProjectExplore
 
     public class MenuHandler : DrawableGameComponent
     {
-        public static Rectangle ScreenRectangle = new Rectangle(0, 0, 427, 240);
+        public static Rectangle ScreenRectangle = new Rectangle(0, 0, Level.Width, Level.Height);
         public static Rectangle BacktextRectangle = new Rectangle(ScreenRectangle.Center.X - 75, ScreenRectangle.Center.Y - 100, 150, 200);
         public bool gameInProgress = false;
         public bool returnToGame;
